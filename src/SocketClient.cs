@@ -12,7 +12,7 @@ using System.Collections;
 using ICSharpCode.SharpZipLib.GZip;
 using LuaFramework;
 using System.Text.RegularExpressions;
-using MyJson;
+using static MyJson;
 /// <summary>
 /// 客户端And服務器交互類
 /// </summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MyJson;
+using static MyJson;
 
 public class SDKParams : Dictionary<string, object>
 {

@@ -160,7 +160,7 @@ namespace LuaFramework
         /// <summary>
         /// 根据key获取语言包值
         /// </summary>
-        public static string getMessageByLang(string message, string defaultMess)
+        public static string getMessageByLang(string message, string defaultMess = "")
         {
             // When langObj2 is loaded, langObj is never consulted. A missing key or a non-string
             // value goes straight to defaultMess.
