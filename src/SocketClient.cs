@@ -173,6 +173,9 @@ public class SocketClient {
                 //开始监听
                 this.ReceiveData();
             }
+            else {
+                NetworkManager.AddEvent(Protocal.Exception, string.Empty);
+            }
         }
         catch (System.Exception ex) {
             Debug.Log(ex.Message);
@@ -246,6 +249,7 @@ public class SocketClient {
             //socket測試
             TestSocket.SocketBack(str);
         }
+        if (pack == null && ms.Position < ms.Length) pack = reader.ReadBytes((int)(ms.Length - ms.Position));
         //接收完包流 清空memory
         ms.Close();
         reader.Close();
@@ -309,6 +313,7 @@ public class SocketClient {
         isReadHead = false;
         isCompress = false;
         packageLen = 0;
+        pack = null;
 
         AppConst.loggedIn = false;
         byteBuffer = new byte[MAX_READ];
