@@ -43,7 +43,7 @@ namespace LuaFramework {
 
         public static float GetBigEndian(float value) {
             if (BitConverter.IsLittleEndian) {
-                return swapByteOrder((int)value);
+                return BitConverter.Int32BitsToSingle(swapByteOrder(BitConverter.SingleToInt32Bits(value)));
             }
             return value;
         }

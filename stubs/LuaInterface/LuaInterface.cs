@@ -45,6 +45,7 @@ namespace LuaInterface
         readonly List<KeraLua.LuaFunction> keepAlive = new List<KeraLua.LuaFunction>();
         readonly Dictionary<Type, int> classRefs = new Dictionary<Type, int>();
         readonly Dictionary<int, object> objects = new Dictionary<int, object>();
+        readonly Dictionary<IntPtr, LuaBaseRef> refs = new Dictionary<IntPtr, LuaBaseRef>();
         readonly Dictionary<object, int> ids = new Dictionary<object, int>(ReferenceComparer.Instance);
         int nextId = 1, markerRef, wrapRef, boxRef, plainMetaRef;
         int classRef;
@@ -132,15 +133,17 @@ namespace LuaInterface
         public LuaFunction GetFunction(string funcName, bool beLogMiss = true)
         {
             PushPath(funcName);
-            if (L.Type(-1) != LuaType.Function) { L.Pop(1); return null; }
-            return new LuaFunction(this, L.Ref(LuaRegistry.Index));
+            var f = L.Type(-1) == LuaType.Function ? (LuaFunction)Reference(-1) : null;
+            L.Pop(1);
+            return f;
         }
 
         public LuaTable GetTable(string tableName)
         {
             PushPath(tableName);
-            if (L.Type(-1) != LuaType.Table) { L.Pop(1); return null; }
-            return new LuaTable(this, L.Ref(LuaRegistry.Index));
+            var t = L.Type(-1) == LuaType.Table ? (LuaTable)Reference(-1) : null;
+            L.Pop(1);
+            return t;
         }
 
         void PushPath(string path)
@@ -271,16 +274,42 @@ namespace LuaInterface
                 case LuaType.Number: return L.ToNumber(index);
                 case LuaType.String: return L.ToString(index, false);
                 case LuaType.Table:
-                    L.PushCopy(index);
-                    return new LuaTable(this, L.Ref(LuaRegistry.Index));
                 case LuaType.Function:
-                    L.PushCopy(index);
-                    return new LuaFunction(this, L.Ref(LuaRegistry.Index));
+                    return Reference(index);
                 case LuaType.UserData:
                     IntPtr block = L.ToUserData(index);
                     return block == IntPtr.Zero ? null : objects.TryGetValue(Marshal.ReadInt32(block), out var o) ? o : null;
                 default: return null;
             }
+        }
+
+        /// <summary>
+        /// As tolua, one LuaFunction or LuaTable per Lua value, counted: each fetch adds a
+        /// reference that a Dispose gives back.
+        /// </summary>
+        LuaBaseRef Reference(int index)
+        {
+            IntPtr key = L.ToPointer(index);
+            if (refs.TryGetValue(key, out var r) && r.IsAlive)
+            {
+                r.count++;
+                return r;
+            }
+            L.PushCopy(index);
+            int reference = L.Ref(LuaRegistry.Index);
+            r = L.Type(index) == LuaType.Function ? (LuaBaseRef)new LuaFunction(this, reference) : new LuaTable(this, reference);
+            r.key = key;
+            refs[key] = r;
+            return r;
+        }
+
+        internal bool closed;
+
+        internal void Release(LuaBaseRef r)
+        {
+            if (closed) return;
+            L.Unref(LuaRegistry.Index, r.reference);
+            if (refs.TryGetValue(r.key, out var cur) && ReferenceEquals(cur, r)) refs.Remove(r.key);
         }
 
         int OnGC(IntPtr p)
@@ -320,6 +349,8 @@ namespace LuaInterface
 
         public void Dispose()
         {
+            if (closed) return;
+            closed = true;
             states.Remove(L.Handle);
             L.Close();
         }
@@ -335,15 +366,17 @@ namespace LuaInterface
     public abstract class LuaBaseRef : IDisposable
     {
         internal LuaState state;
-        internal int reference;
+        internal int reference, count = 1;
+        internal IntPtr key;
         protected LuaBaseRef(LuaState state, int reference) { this.state = state; this.reference = reference; }
         public bool IsAlive { get { return reference > 0; } }
         public virtual void Dispose()
         {
-            if (reference > 0) state.L.Unref(LuaRegistry.Index, reference);
+            if (reference <= 0 || --count > 0) return;
+            state.Release(this);
             reference = -1;
         }
-        internal void CheckAlive() { if (reference <= 0) throw new LuaException(GetType().Name + " already disposed"); }
+        internal void CheckAlive() { if (reference <= 0 || state.closed) throw new LuaException(GetType().Name + " already disposed"); }
     }
 
     public class LuaFunction : LuaBaseRef

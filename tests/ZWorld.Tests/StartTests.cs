@@ -6,22 +6,68 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 1: the whole start as the host runs it.</summary>
+    /// <summary>Job 1: the whole start as the host runs it, and the update rules.</summary>
     public class StartTests
     {
         [Fact]
         public void FirstStartExtractsUpdatesAndStartsLua()
         {
             World.Fresh();
-            Scene scene = Scene.Build();
-            new GameObject("Main").AddComponent<Main>();
+            Scene scene = World.StartMain();
             Assert.True(StandIn.RunUntil(() => AppConst.LuaOK, 20));
 
             Assert.Equal(File.ReadAllText(Path.Combine(World.CdnRoot, "cdn/files.txt")), File.ReadAllText(Util.DataPath + "files.txt"));
             Assert.True(File.Exists(Util.DataPath + "music/music_bgm_main.unity3d"));
-            Assert.Equal(true, World.Do<bool>("return Game.started"));
+            Assert.True(World.Do<bool>("return Game.started"));
             Assert.Equal("Loading resources...", scene.LoadTips.text);
+            Assert.Equal("v1.0.0.3", AppConst.version);
             Assert.False(scene.SystemTips.activeSelf);
+        }
+
+        /// <summary>A later start copies nothing and downloads only the file whose md5 changed on the CDN.</summary>
+        [Fact]
+        public void UpdateDownloadsOnlyChangedFiles()
+        {
+            World.Fresh();
+            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
+            World.CopyDir(World.CdnRoot, cdn);
+            World.Server.CdnRoot = cdn;
+            World.CopyDir(Path.Combine(cdn, "cdn"), Util.DataPath);
+            File.WriteAllText(Util.DataPath + "center1.unity3d", "edited here, same md5 in both lists");
+            string list = Path.Combine(cdn, "cdn/files.txt");
+            File.WriteAllText(Path.Combine(cdn, "cdn/front1.unity3d"), "front1: Image\n");
+            File.WriteAllText(list, File.ReadAllText(list).Replace("front1.unity3d|c2708c0c9e4691a13fa53c939a627106", "front1.unity3d|" + Md5("front1: Image\n")));
+
+            Scene scene = World.StartMain();
+            bool released = false;
+            Assert.True(StandIn.RunUntil(() => { released |= scene.LoadTips.text.StartsWith(StartLoading.Release_Tips); return AppConst.LuaOK; }, 20));
+
+            Assert.False(released);
+            Assert.Equal("front1: Image\n", File.ReadAllText(Util.DataPath + "front1.unity3d"));
+            Assert.Equal("edited here, same md5 in both lists", File.ReadAllText(Util.DataPath + "center1.unity3d"));
+            Assert.Equal(File.ReadAllText(list), File.ReadAllText(Util.DataPath + "files.txt"));
+        }
+
+        static string Md5(string text)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return System.BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLower();
+        }
+
+        /// <summary>A download whose bytes do not match the listed md5 is not saved and the update stops.</summary>
+        [Fact]
+        public void UpdateRejectsAFileWithAWrongMd5()
+        {
+            World.Fresh();
+            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
+            World.CopyDir(World.CdnRoot, cdn);
+            File.WriteAllText(Path.Combine(cdn, "cdn/music/music_common.unity3d"), "tampered");
+            World.Server.CdnRoot = cdn;
+
+            Scene scene = World.StartMain();
+            Assert.True(StandIn.RunUntil(() => scene.LoadTips.text.EndsWith(" Fail"), 20));
+            Assert.False(AppConst.LuaOK);
+            Assert.False(File.Exists(Util.DataPath + "music/music_common.unity3d"));
         }
     }
 }

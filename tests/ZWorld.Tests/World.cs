@@ -87,6 +87,14 @@ namespace ZWorld.Tests
             return scene;
         }
 
+        /// <summary>Builds the scene and adds Main, as the host does.</summary>
+        public static Scene StartMain()
+        {
+            Scene scene = Scene.Build();
+            new GameObject("Main").AddComponent<Main>();
+            return scene;
+        }
+
         public static T Mgr<T>() where T : class { return AppFacade.Instance.GetManager<T>(typeof(T).Name); }
         public static LuaState Lua { get { return Mgr<LuaManager>().State; } }
 
