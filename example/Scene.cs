@@ -47,7 +47,7 @@ namespace ZWorld.Example
 
             s.Battle = new GameObject("BattleCamera");
             s.Battle.tag = "BattleCamera";
-            new GameObject("Camera").AddComponent<Camera>().transform.SetParent(s.Battle.transform);
+            new GameObject("BattleCamera").AddComponent<Camera>().transform.SetParent(s.Battle.transform);
             return s;
         }
 

@@ -284,7 +284,7 @@ namespace UnityEngine
 
         internal static AssetBundle FromBytes(byte[] data, string name)
         {
-            if (data == null) return null;
+            if (data == null || Array.IndexOf(data, (byte)0) >= 0) return null;  // not a bundle: a damaged file
             return new AssetBundle(System.Text.Encoding.UTF8.GetString(data), name);
         }
     }
