@@ -136,7 +136,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         float size = 1, sizeMin = 1;
-        float started = -1;
+        [NonSerialized] readonly float started = Time.time;
         public float duration = 5;
         public float simulatedTime { get; private set; }
 
@@ -157,12 +157,8 @@ namespace UnityEngine
         }
         public MainModule main { get { return new MainModule(this); } }
         public void Simulate(float t) { simulatedTime = t; }
-        /// <summary>Plays from its first look for `duration` seconds.</summary>
-        public bool IsAlive()
-        {
-            if (started < 0) started = Time.time;
-            return Time.time - started < duration;
-        }
+        /// <summary>Plays from its creation for `duration` seconds.</summary>
+        public bool IsAlive() { return Time.time - started < duration; }
     }
 
     public class ParticleSystemRenderer : Renderer

@@ -111,11 +111,11 @@ namespace ZWorld.Tests
             }
         }
 
-        /// <summary>Runs frames for the given seconds of game time (the clock is moved on).</summary>
+        /// <summary>Runs frames for the given seconds (the clock is moved on, not waited for).</summary>
         public static void Wait(float seconds)
         {
-            float until = Time.time + seconds;
-            while (Time.time < until)
+            float until = Time.realtimeSinceStartup + seconds;
+            while (Time.realtimeSinceStartup < until)
             {
                 StandIn.Skip(0.05f);
                 StandIn.Frame();
