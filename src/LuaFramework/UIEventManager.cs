@@ -102,6 +102,7 @@ namespace LuaFramework {
             // is never called twice. The removed entry goes into Clears and is disposed in
             // LateUpdate, even though the same LuaFunction is added back.
             if(CheckLuaFunIsRegister(list, luafunc)) RemoveEventListener(uiBehaviour, luafunc);
+            if(!Behaviours.ContainsKey(uiBehaviour)) { InitBehaviourEvent(uiBehaviour, true); Behaviours[uiBehaviour] = list; }
             var instance = new LuaTableAndFunction();
             instance.luaf = luafunc;
             list.Add(instance);
@@ -120,6 +121,7 @@ namespace LuaFramework {
             // Same rule as above: a duplicate function is taken out and added again at the end of
             // the list. Its old entry is queued in Clears for disposal.
             if(CheckLuaFunIsRegister(list, luafunc)) RemoveEventListener(uiBehaviour , luafunc);
+            if(!Behaviours.ContainsKey(uiBehaviour)) { InitBehaviourEvent(uiBehaviour); Behaviours[uiBehaviour] = list; }
             var instance = new LuaTableAndFunction();
             instance.luaf = luafunc;
             instance.table = table;

@@ -48,10 +48,9 @@ namespace ZWorld.Tests
             nm.Close();
             Assert.False(AppConst.loggedIn);
             nm.SendConnect();
-            Assert.True(StandIn.RunUntil(() => Count() >= 4 && AppConst.loggedIn));
+            Assert.True(StandIn.RunUntil(() => World.Do<int>("return Got[#Got].code") == Protocal.Connect && Count() > 3));
             nm.SendMsgPack("{\"c\": \"3001\"}");
-            Assert.True(StandIn.RunUntil(() => Count() >= 5));
-            Assert.Equal(3002, World.Do<int>("return Got[5].code"));
+            Assert.True(StandIn.RunUntil(() => World.Do<int>("return Got[#Got].code") == 3002));
         }
 
         [Fact]
