@@ -43,6 +43,7 @@ namespace UnityEngine
         public void Set<FieldType>(string fieldName, FieldType val) { fields[fieldName] = val; Answer<object>("set", fieldName, new object[] { val }); }
         public FieldType GetStatic<FieldType>(string fieldName) { return Get<FieldType>(fieldName); }
         public void Dispose() { }
+        public override string ToString() { return className; }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop. Not Unity API: StandIn is the entry through which the host and
-// the tests drive frames (Awake, Start, Update, coroutines, LateUpdate, end-of-frame destroys),
+// the tests drive frames (Awake, Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame destroys),
 // press keys, click GUI buttons, move the clock and reset the world.
 using System;
 using System.Collections;
@@ -60,6 +60,8 @@ namespace UnityEngine
             FrameUpdate?.Invoke();
             StepCoroutines(false);
             foreach (var mb in live) if (mb.started && Runs(mb)) mb.Message("LateUpdate");
+            foreach (var mb in live) if (mb.started && Runs(mb)) mb.Message("OnGUI");
+            GUI.clicks.Clear();
             StepCoroutines(true);
             FlushDestroys();
             Input.pressed.Clear();
