@@ -21,9 +21,6 @@ namespace MsgPack
         MessagePackObject(object v) { value = v; }
 
         public static readonly MessagePackObject Nil = new MessagePackObject((object)null);
-        public bool IsNil { get { return value == null; } }
-        public bool IsDictionary { get { return value is MessagePackObjectDictionary; } }
-        public object ToObject() { return value; }
 
         public static implicit operator MessagePackObject(string value) { return new MessagePackObject((object)value); }
         public static implicit operator MessagePackObject(int value) { return new MessagePackObject((object)(long)value); }

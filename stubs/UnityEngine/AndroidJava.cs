@@ -34,7 +34,6 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Answer<object>("call", methodName, args); }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>("call", methodName, args); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>("static call", methodName, args); }
-        public void CallStatic(string methodName, params object[] args) { Answer<object>("static call", methodName, args); }
         public FieldType Get<FieldType>(string fieldName)
         {
             if (fields.TryGetValue(fieldName, out var v)) return (FieldType)v;

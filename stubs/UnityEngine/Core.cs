@@ -56,7 +56,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
         public Component GetComponentInChildren(Type t) { return go.FindInChildren(t); }
@@ -95,7 +94,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { StandIn.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
 
         internal object Message(string method, params object[] args)
@@ -137,7 +135,6 @@ namespace UnityEngine
             StandIn.objects.Remove(g);
             return g;
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -237,7 +234,6 @@ namespace UnityEngine
         public Transform parent { get { return parentTr; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
         public void SetAsLastSibling() { if (parentTr != null) { parentTr.children.Remove(this); parentTr.children.Add(this); } }
 
         /// <summary>World position: the parents' positions added up (no rotation or scale).</summary>
@@ -386,7 +382,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 
     public static class Debug
@@ -477,7 +472,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static string GetString(string key) { return Values.TryGetValue(key, out var s) ? s : string.Empty; }
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     /// <summary>Resources folder beside the program; a text file loads as a TextAsset.</summary>
@@ -513,7 +507,6 @@ namespace UnityEngine
     {
         static readonly System.Random rng = new System.Random();
         public static float value { get { return (float)rng.NextDouble(); } }
-        public static int Range(int min, int max) { return rng.Next(min, max); }
     }
 
     /// <summary>No keyboard: a key counts as pressed only in the frame a test presses it.</summary>

@@ -206,11 +206,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToArray()) { co.done = true; coroutines.Remove(co); }
-        }
-
         static void StepCoroutines(bool endOfFrame)
         {
             foreach (var co in coroutines.ToArray())

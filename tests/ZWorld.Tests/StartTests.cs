@@ -24,6 +24,23 @@ namespace ZWorld.Tests
             Assert.False(scene.SystemTips.activeSelf);
         }
 
+        /// <summary>The back key asks Lua to quit once Lua runs; a pause on a phone reaches Lua too.</summary>
+        [Fact]
+        public void BackKeyAndPauseReachLua()
+        {
+            World.Boot();
+            World.Lua.DoString("Seen = {} function Game.QuitGame() Seen[#Seen + 1] = 'quit' end function Game.OnApplicationPause(p) Seen[#Seen + 1] = p end");
+            new GameObject("Main").AddComponent<Main>();
+            StandIn.RunUntil(() => AppConst.socketType == 0 && Main.Instance != null);
+            StandIn.PressKey(KeyCode.Escape);
+            StandIn.Frame();
+            StandIn.Pause(true);
+            Application.platform = RuntimePlatform.Android;
+            StandIn.Pause(true);
+            Assert.Equal("quit True", World.Do<string>("return table.concat(Seen, ' ')"));
+            Assert.Contains("TapDB.onStop", SdkCalls.Calls);
+        }
+
         /// <summary>A later start copies nothing and downloads only the file whose md5 changed on the CDN.</summary>
         [Fact]
         public void UpdateDownloadsOnlyChangedFiles()

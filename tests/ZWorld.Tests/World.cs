@@ -41,7 +41,9 @@ namespace ZWorld.Tests
             StandIn.Echo = false;
             StandIn.Reset();
             AppFacade.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "zworld-tests", Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "zworld-tests");
+            if (Directory.Exists(root)) Directory.Delete(root, true);
+            Application.persistentDataPath = Path.Combine(root, Guid.NewGuid().ToString("N"));
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.version = "1.0.0";
