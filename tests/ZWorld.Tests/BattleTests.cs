@@ -96,6 +96,10 @@ namespace ZWorld.Tests
             Assert.Equal(new Vector3(10, 0, 0), mover.transform.position);
             Assert.Equal("start 2", World.Do<string>("return Calls[1] .. ' ' .. Calls[2]"));
             Assert.True(World.Do<bool>("return Calls.updated"));
+            Battle.ShootEffectMove(mover.transform, Vector3.zero, 0.1f, 0, World.Lua.GetFunction("C"), World.Do<LuaInterface.LuaTable>("return {}"), World.Do<LuaInterface.LuaTable>("return {}"));
+            World.Wait(0.2f);
+            Assert.Equal(Vector3.zero, mover.transform.position);
+            Assert.Equal(3, World.Do<int>("return Calls[3]"));
 
             var hurt = new GameObject("hurt");
             hurt.AddComponent<Text>();
@@ -112,7 +116,7 @@ namespace ZWorld.Tests
             Assert.True(kept != null);
             Assert.Equal(75f, 5 + kept.transform.localPosition.y, 3);
             Assert.Equal(0f, kept.GetComponent<Text>().material.color.a, 3);
-            Assert.Equal(4, World.Do<int>("return #Calls"));
+            Assert.Equal(5, World.Do<int>("return #Calls"));
         }
 
         [Fact]
