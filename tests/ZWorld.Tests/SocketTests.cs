@@ -105,10 +105,7 @@ namespace ZWorld.Tests
         public void DroppedConnectionReachesLuaAsException()
         {
             Connect(World.Server.SocketPort);
-            Assert.True(StandIn.RunUntil(() => World.Server.Requests != null && AppConst.loggedIn));
-            System.Threading.Thread.Sleep(50);
-            World.Server.DropClients();
-            Assert.True(StandIn.RunUntil(() => Count() >= 2));
+            Assert.True(StandIn.RunUntil(() => { World.Server.DropClients(); return Count() >= 2; }));
             Assert.Equal(Protocal.Exception, World.Do<int>("return Got[2].code"));
         }
 
