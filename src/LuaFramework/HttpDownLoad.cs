@@ -26,7 +26,7 @@ namespace LuaFramework {
             CancellationToken token = cancel.Token;
             Task.Run(async () => {
                 try {
-                    using (HttpResponseMessage resp = await client.GetAsync(UnityEngine.HostMap.Resolve(url), HttpCompletionOption.ResponseHeadersRead, token)) {
+                    using (HttpResponseMessage resp = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, token)) {
                         resp.EnsureSuccessStatusCode();
                         totalLength = resp.Content.Headers.ContentLength ?? 0;
                         using (Stream input = await resp.Content.ReadAsStreamAsync(token))

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>();
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        public static string Resolve(string url)
+        internal static string Resolve(string url)
         {
             if (Uri.TryCreate(url, UriKind.Absolute, out var u) && (u.Scheme == "http" || u.Scheme == "https") && Hosts.TryGetValue(u.Host, out var local))
                 return local.TrimEnd('/') + u.PathAndQuery;

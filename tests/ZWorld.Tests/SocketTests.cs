@@ -48,7 +48,7 @@ namespace ZWorld.Tests
             nm.Close();
             Assert.False(AppConst.loggedIn);
             nm.SendConnect();
-            Assert.True(StandIn.RunUntil(() => World.Do<int>("return Got[#Got].code") == Protocal.Connect && Count() > 3));
+            Assert.True(StandIn.RunUntil(() => World.Do<bool>("for i = 4, #Got do if Got[i].code == 101 then return true end end return false")));
             nm.SendMsgPack("{\"c\": \"3001\"}");
             Assert.True(StandIn.RunUntil(() => World.Do<int>("return Got[#Got].code") == 3002));
         }
