@@ -18,7 +18,6 @@ namespace ZWorld.Tests
             Scene scene = World.Boot();
             World.Lua.DoString("Seen = {} function Cb(...) Seen[#Seen + 1] = {...} end");
 
-            bool loaded = false;
             Battle.LoadCharacter("R_Hero", World.Lua.GetFunction("Cb"));
             Assert.True(StandIn.RunUntil(() => World.Do<int>("return #Seen") == 1));
             GameObject hero = Battle.CreateCharacter("R_Hero");
