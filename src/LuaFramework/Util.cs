@@ -100,11 +100,7 @@ namespace LuaFramework {
         /// shaders in bundles must be found again after loading.
         /// </summary>
         public static void RefreshShader(GameObject go) {
-            foreach (Renderer r in go.GetComponentsInChildren<Renderer>()) {
-                foreach (Material m in r.sharedMaterials) {
-                    RefreshMaterial(m);
-                }
-            }
+            RefreshModelShader(go);
             foreach (Graphic g in go.GetComponentsInChildren<Graphic>()) {
                 RefreshMaterial(g.material);
             }
