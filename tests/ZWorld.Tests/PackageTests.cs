@@ -34,28 +34,19 @@ namespace ZWorld.Tests
         public void EntriesOutsideTheDataFolderAreSkipped()
         {
             World.Fresh();
-            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
-            World.CopyDir(World.CdnRoot, cdn);
+            string cdn = World.CopyOfCdn();
             string zipPath = Path.Combine(cdn, "cdn/zworld.txt");
             using (var zip = new ZipFile(zipPath))
             {
                 zip.BeginUpdate();
-                zip.Add(new Text("escaped"), "../outside.txt");
+                zip.Add(new World.TextSource("escaped"), "../outside.txt");
                 zip.CommitUpdate();
             }
-            World.Server.CdnRoot = cdn;
             World.Server.Status["open_gameload"] = 1;
             World.StartMain();
             Assert.True(StandIn.RunUntil(() => AppConst.LuaOK, 20));
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "outside.txt")));
             Assert.Contains(StandIn.Logs, l => l.Contains("Skip zip entry outside data path"));
-        }
-
-        class Text : IStaticDataSource
-        {
-            readonly string text;
-            public Text(string text) { this.text = text; }
-            public Stream GetSource() { return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)); }
         }
     }
 }

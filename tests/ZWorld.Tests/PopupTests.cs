@@ -74,8 +74,8 @@ namespace ZWorld.Tests
             using (var zip = ZipFile.Create(Path.Combine(cdn, "cdn/zworld.txt")))
             {
                 zip.BeginUpdate();
-                zip.Add(new StaticSource("x"), "lua/Main.lua");
-                zip.Add(new StaticSource("a folder's name"), "lua");
+                zip.Add(new World.TextSource("x"), "lua/Main.lua");
+                zip.Add(new World.TextSource("a folder's name"), "lua");
                 zip.CommitUpdate();
             }
             World.Server.CdnRoot = cdn;
@@ -85,13 +85,6 @@ namespace ZWorld.Tests
             Scene scene = Run(s => s.SystemTips.activeSelf);
             Assert.Equal("Disk full,Please Clear Disk", scene.PopupText.text);
             Assert.False(AppConst.LuaOK);
-        }
-
-        class StaticSource : IStaticDataSource
-        {
-            readonly string text;
-            public StaticSource(string text) { this.text = text; }
-            public Stream GetSource() { return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)); }
         }
     }
 }

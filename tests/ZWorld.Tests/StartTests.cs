@@ -46,9 +46,7 @@ namespace ZWorld.Tests
         public void UpdateDownloadsOnlyChangedFiles()
         {
             World.Fresh();
-            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
-            World.CopyDir(World.CdnRoot, cdn);
-            World.Server.CdnRoot = cdn;
+            string cdn = World.CopyOfCdn();
             World.CopyDir(Path.Combine(cdn, "cdn"), Util.DataPath);
             File.WriteAllText(Util.DataPath + "center1.unity3d", "edited here, same md5 in both lists");
             string list = Path.Combine(cdn, "cdn/files.txt");
@@ -76,10 +74,8 @@ namespace ZWorld.Tests
         public void UpdateRejectsAFileWithAWrongMd5()
         {
             World.Fresh();
-            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
-            World.CopyDir(World.CdnRoot, cdn);
+            string cdn = World.CopyOfCdn();
             File.WriteAllText(Path.Combine(cdn, "cdn/music/music_common.unity3d"), "tampered");
-            World.Server.CdnRoot = cdn;
 
             Scene scene = World.StartMain();
             Assert.True(StandIn.RunUntil(() => scene.LoadTips.text.EndsWith(" Fail"), 20));

@@ -103,6 +103,23 @@ namespace ZWorld.Tests
         /// <summary>Runs Lua code and gives back its first result.</summary>
         public static T Do<T>(string code) { return Lua.DoString<T>(code); }
 
+        /// <summary>A copy of the CDN's folder for this test to change; the server serves it. Returns its root.</summary>
+        public static string CopyOfCdn()
+        {
+            string cdn = Path.Combine(Application.persistentDataPath, "cdnroot");
+            CopyDir(CdnRoot, cdn);
+            Server.CdnRoot = cdn;
+            return cdn;
+        }
+
+        /// <summary>Text as a zip entry's content.</summary>
+        public class TextSource : ICSharpCode.SharpZipLib.Zip.IStaticDataSource
+        {
+            readonly string text;
+            public TextSource(string text) { this.text = text; }
+            public Stream GetSource() { return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)); }
+        }
+
         public static void CopyDir(string from, string to)
         {
             foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
