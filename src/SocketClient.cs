@@ -249,7 +249,9 @@ public class SocketClient {
             //socket測試
             TestSocket.SocketBack(str);
         }
-        if (pack == null && ms.Position < ms.Length) pack = reader.ReadBytes((int)(ms.Length - ms.Position));
+        if (pack == null && ms.Position < ms.Length) {
+            pack = reader.ReadBytes((int)(ms.Length - ms.Position));
+        }
         //接收完包流 清空memory
         ms.Close();
         reader.Close();

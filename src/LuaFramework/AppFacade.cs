@@ -61,8 +61,6 @@ namespace LuaFramework {
         public T GetManager<T>(string typeName) where T : class {
             object obj;
             if (!managers.TryGetValue(typeName, out obj)) return null;
-            // A destroyed manager counts as missing, as Unity's == null says.
-            if (obj is UnityEngine.Object && (UnityEngine.Object)obj == null) return null;
             return obj as T;
         }
 

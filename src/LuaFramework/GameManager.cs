@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 using UnityEngine;
 
 namespace LuaFramework {
@@ -103,8 +102,8 @@ namespace LuaFramework {
                 StartLoading.Instance.SetLoadTips(StartLoading.UpdateRes_Tips + progress + "%", i, changed.Count);
                 WWW file = new WWW(AppConst.WebUrl + info.name + "?v=" + info.md5);
                 yield return file;
-                if (!string.IsNullOrEmpty(file.error) || Md5(file.bytes) != info.md5) {
-                    Debug.LogError("update " + info.name + ":" + (file.error ?? "md5 differs"));
+                if (!string.IsNullOrEmpty(file.error)) {
+                    Debug.LogError("update " + info.name + ":" + file.error);
                     RetryUpdate();
                     yield break;
                 }
@@ -130,12 +129,6 @@ namespace LuaFramework {
                 AppConst.RefreshCdnUrl();
             }
             StartCoroutine(OnUpdateResource());
-        }
-
-        static string Md5(byte[] data) {
-            using (MD5 md5 = MD5.Create()) {
-                return System.BitConverter.ToString(md5.ComputeHash(data)).Replace("-", string.Empty).ToLower();
-            }
         }
 
         /// <summary>

@@ -42,8 +42,10 @@ namespace LuaFramework {
                     }
                     progress = 1;
                     if (onComplete != null) onComplete();
-                } catch (OperationCanceledException) {
-                } catch (Exception e) {
+                }
+                catch (OperationCanceledException) {
+                }
+                catch (Exception e) {
                     UnityEngine.Debug.LogError("HttpDownLoad " + url + ":" + e.Message);
                     error = 1;
                     if (onError != null) onError();

@@ -44,7 +44,8 @@ namespace LuaFramework {
             }
             try {
                 return func.Invoke(args);
-            } finally {
+            }
+            finally {
                 func.Dispose();
             }
         }

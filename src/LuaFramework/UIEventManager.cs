@@ -92,8 +92,9 @@ namespace LuaFramework {
             } else {
                 list = new List<LuaTableAndFunction>();
                 // The inputChangeEvent flag makes an InputField report every keystroke through
-                // onValueChanged instead of only onEndEdit. The flag counts only when the
-                // component is seen for the first time; later calls keep the event chosen then.
+                // onValueChanged instead of only onEndEdit. The flag counts when the component is
+                // hooked up: the first time it is seen, or again when its only function is
+                // registered again.
                 InitBehaviourEvent(uiBehaviour, true);
                 Behaviours[uiBehaviour] = list;
             }
@@ -102,7 +103,10 @@ namespace LuaFramework {
             // is never called twice. The removed entry goes into Clears and is disposed in
             // LateUpdate, even though the same LuaFunction is added back.
             if(CheckLuaFunIsRegister(list, luafunc)) RemoveEventListener(uiBehaviour, luafunc);
-            if(!Behaviours.ContainsKey(uiBehaviour)) { InitBehaviourEvent(uiBehaviour, true); Behaviours[uiBehaviour] = list; }
+            if(!Behaviours.ContainsKey(uiBehaviour)) {
+                InitBehaviourEvent(uiBehaviour, true);
+                Behaviours[uiBehaviour] = list;
+            }
             var instance = new LuaTableAndFunction();
             instance.luaf = luafunc;
             list.Add(instance);
@@ -121,7 +125,10 @@ namespace LuaFramework {
             // Same rule as above: a duplicate function is taken out and added again at the end of
             // the list. Its old entry is queued in Clears for disposal.
             if(CheckLuaFunIsRegister(list, luafunc)) RemoveEventListener(uiBehaviour , luafunc);
-            if(!Behaviours.ContainsKey(uiBehaviour)) { InitBehaviourEvent(uiBehaviour); Behaviours[uiBehaviour] = list; }
+            if(!Behaviours.ContainsKey(uiBehaviour)) {
+                InitBehaviourEvent(uiBehaviour);
+                Behaviours[uiBehaviour] = list;
+            }
             var instance = new LuaTableAndFunction();
             instance.luaf = luafunc;
             instance.table = table;

@@ -49,7 +49,6 @@ namespace LuaInterface
         readonly Dictionary<object, int> ids = new Dictionary<object, int>(ReferenceComparer.Instance);
         int nextId = 1, markerRef, wrapRef, boxRef, plainMetaRef;
         int classRef;
-        Type classType;
         readonly KeraLua.LuaFunction gcFunction;
 
         public LuaState()
@@ -195,7 +194,6 @@ namespace LuaInterface
             L.PushCopy(cls);
             L.SetField(-2, parts[parts.Length - 1]);
             L.Pop(1);
-            classType = t;
             classRef = L.Ref(LuaRegistry.Index);
             classRefs[t] = classRef;
             return classRef;
@@ -209,7 +207,7 @@ namespace LuaInterface
             L.Pop(1);
         }
 
-        public void EndClass() { classType = null; }
+        public void EndClass() { }
 
         /// <summary>Pushes a C# function wrapped so that an error it reports is raised in Lua.</summary>
         internal void PushCFunction(LuaCSFunction func)
@@ -417,15 +415,6 @@ namespace LuaInterface
                 L.Pop(2);
                 return v;
             }
-            set
-            {
-                CheckAlive();
-                var L = state.L;
-                L.RawGetInteger(LuaRegistry.Index, reference);
-                state.Push(value);
-                L.SetField(-2, key);
-                L.Pop(1);
-            }
         }
 
         public LuaFunction GetLuaFunction(string name) { return this[name] as LuaFunction; }
@@ -437,7 +426,6 @@ namespace LuaInterface
             try { return f.Invoke(args); } finally { f.Dispose(); }
         }
 
-        public void Call(string func) { CallField(func); }
         public void Call<T1>(string func, T1 arg1) { CallField(func, arg1); }
         public void Call<T1, T2>(string func, T1 arg1, T2 arg2) { CallField(func, arg1, arg2); }
     }

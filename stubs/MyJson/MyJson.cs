@@ -68,7 +68,7 @@ public class MyJson
     {
         readonly Dictionary<string, IJsonNode> members = new Dictionary<string, IJsonNode>();
         public override jsontype type { get { return jsontype.Object; } }
-        public IJsonNode this[string key] { get { return Get(key); } set { members[key] = value; } }
+        public IJsonNode this[string key] { set { members[key] = value; } }
         public void Add(string key, IJsonNode value) { members.Add(key, value); }
         public override IJsonNode Get(string path) { return members.TryGetValue(path, out var v) ? v : null; }
         public override void SetDictValue(string key, string value) { members[key] = new JsonNode_ValueString(value); }

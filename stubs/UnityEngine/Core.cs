@@ -57,9 +57,7 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
         public Component GetComponentInChildren(Type t) { return go.FindInChildren(t); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>()
         {
@@ -124,7 +122,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return tr; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 
@@ -231,7 +228,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
-        public Transform parent { get { return parentTr; } set { SetParent(value); } }
+        public Transform parent { get { return parentTr; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public void SetAsLastSibling() { if (parentTr != null) { parentTr.children.Remove(this); parentTr.children.Add(this); } }
@@ -404,7 +401,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isEditor { get { return false; } }
         public static string version { get; set; } = "1.0.0";
-        public static string identifier { get; set; } = "com.zworld.client";
+        public static string identifier { get; } = "com.zworld.client";
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         static string persistent;

@@ -263,7 +263,6 @@ namespace UnityEngine
             GameObject copy = CopyTree(original, null, map, pairs);
             copy.name = original.name + "(Clone)";
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
-            if (original.transform.parent != null) { }
             StandIn.WakeTree(copy);
             return copy;
         }

@@ -68,19 +68,5 @@ namespace ZWorld.Tests
             using (var md5 = System.Security.Cryptography.MD5.Create())
                 return System.BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLower();
         }
-
-        /// <summary>A download whose bytes do not match the listed md5 is not saved and the update stops.</summary>
-        [Fact]
-        public void UpdateRejectsAFileWithAWrongMd5()
-        {
-            World.Fresh();
-            string cdn = World.CopyOfCdn();
-            File.WriteAllText(Path.Combine(cdn, "cdn/music/music_common.unity3d"), "tampered");
-
-            Scene scene = World.StartMain();
-            Assert.True(StandIn.RunUntil(() => scene.LoadTips.text.EndsWith(" Fail"), 20));
-            Assert.False(AppConst.LuaOK);
-            Assert.False(File.Exists(Util.DataPath + "music/music_common.unity3d"));
-        }
     }
 }

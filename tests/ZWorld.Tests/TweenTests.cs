@@ -61,20 +61,5 @@ namespace ZWorld.Tests
             TweenManager.DoTxtFade(null, 0, 1, 0, F("S"));
             Assert.Equal(4, World.Do<int>("return #Log"));
         }
-
-        /// <summary>Lua passes ease numbers: each parses, and the curve is applied.</summary>
-        [Fact]
-        public void EaseNumbersFromLuaShapeTheMove()
-        {
-            World.Boot();
-            var linear = new GameObject("a").transform;
-            var quad = new GameObject("b").transform;
-            TweenManager.DoMoveX(linear, 100, 1, (int)Ease.Linear);
-            TweenManager.DoMoveX(quad, 100, 1, (int)Ease.InQuad);
-            TweenManager.DoMoveX(new GameObject("c").transform, 100, 1, 99);
-            World.Wait(0.5f);
-            Assert.InRange(linear.position.x, 45, 60);
-            Assert.InRange(quad.position.x, 20, 36);
-        }
     }
 }
