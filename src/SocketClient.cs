@@ -94,14 +94,21 @@ public class SocketClient {
     /// 连接上服务器
     /// </summary>
     void OnConnect(IAsyncResult asr) {
-        outStream = client.GetStream();
+        try {
+            outStream = client.GetStream();
 
-        ReceiveData();
+            ReceiveData();
 
-        AppConst.loggedIn = true;
-        NetworkManager.AddEvent(Protocal.Connect, string.Empty);
-        if (connectCall != null) {
-            connectCall();
+            AppConst.loggedIn = true;
+            NetworkManager.AddEvent(Protocal.Connect, string.Empty);
+            if (connectCall != null) {
+                connectCall();
+            }
+        }
+        catch (System.Exception ex) {
+            Debug.Log(ex.Message);
+
+            NetworkManager.AddEvent(Protocal.Exception, string.Empty);
         }
     }
 

@@ -7,7 +7,8 @@ using System.Threading.Tasks;
 namespace LuaFramework {
     /// <summary>
     /// Downloads one file to disk on a worker thread; size, progress and the error flag are read
-    /// from the main thread.
+    /// from the main thread. A failure is reported once, by the error flag alone, so that the
+    /// caller restarts from its Update; onError is not called from the worker thread.
     /// </summary>
     public class HttpDownLoad {
         private static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
@@ -48,7 +49,6 @@ namespace LuaFramework {
                 catch (Exception e) {
                     UnityEngine.Debug.LogError("HttpDownLoad " + url + ":" + e.Message);
                     error = 1;
-                    if (onError != null) onError();
                 }
             });
         }

@@ -30,7 +30,7 @@ namespace LuaFramework {
                         info.data = ms.ToArray();
                     }
                     string dir = Path.GetDirectoryName(Path.GetFullPath(info.fileName));
-                    if (dir.StartsWith(root.TrimEnd('/'))) {
+                    if ((dir + "/").StartsWith(root.TrimEnd('/') + "/")) {
                         Directory.CreateDirectory(dir);
                     }
                     list.Add(info);

@@ -29,6 +29,25 @@ namespace ZWorld.Tests
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "zwroldLib")));
         }
 
+        /// <summary>A package missing on the CDN is fetched again from Update, once a failure and with no exception, until it is there.</summary>
+        [Fact]
+        public void MissingPackageIsRetriedUntilItIsThere()
+        {
+            World.Fresh();
+            string zip = Path.Combine(World.CopyOfCdn(), "cdn/zworld.txt");
+            File.Move(zip, zip + ".away");
+            World.Server.Status["open_gameload"] = 1;
+            var scene = World.StartMain();
+            int firstFrame = Time.frameCount;
+            Assert.False(StandIn.RunUntil(() => AppConst.LuaOK, 3));
+            // Each failure is restarted once, from Update: at most one download a frame.
+            lock (StandIn.Logs) Assert.InRange(StandIn.Logs.FindAll(l => l.StartsWith("[Error] HttpDownLoad")).Count, 1, Time.frameCount - firstFrame + 1);
+            Assert.StartsWith("Loading compressed package... ", scene.LoadTips.text);
+            File.Move(zip + ".away", zip);
+            Assert.True(StandIn.RunUntil(() => AppConst.LuaOK, 20));
+            lock (StandIn.Logs) Assert.DoesNotContain(StandIn.Logs, l => l.StartsWith("[Exception]"));
+        }
+
         /// <summary>Entries that resolve outside the data folder are skipped; the rest unpack.</summary>
         [Fact]
         public void EntriesOutsideTheDataFolderAreSkipped()
@@ -40,12 +59,14 @@ namespace ZWorld.Tests
             {
                 zip.BeginUpdate();
                 zip.Add(new World.TextSource("escaped"), "../outside.txt");
+                zip.Add(new World.TextSource("escaped"), "../zworld-x/a.txt");
                 zip.CommitUpdate();
             }
             World.Server.Status["open_gameload"] = 1;
             World.StartMain();
             Assert.True(StandIn.RunUntil(() => AppConst.LuaOK, 20));
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "outside.txt")));
+            Assert.False(Directory.Exists(Path.Combine(Application.persistentDataPath, "zworld-x")));
             Assert.Contains(StandIn.Logs, l => l.Contains("Skip zip entry outside data path"));
         }
     }

@@ -14,7 +14,7 @@ namespace ZWorld.Tests
     /// <summary>Job 4: the socket session, the framing rules and a dropped connection.</summary>
     public class SocketTests
     {
-        static NetworkManager Connect(int port)
+        static NetworkManager Connect(int port, int code = Protocal.Connect)
         {
             World.Boot();
             World.Lua.DoString("Got = {} Network.OnSocket = function(code, json) Got[#Got + 1] = { code = code, json = json } end");
@@ -23,7 +23,7 @@ namespace ZWorld.Tests
             NetworkManager nm = World.Mgr<NetworkManager>();
             nm.SendConnect();
             Assert.True(StandIn.RunUntil(() => Count() >= 1));
-            Assert.Equal(Protocal.Connect, World.Do<int>("return Got[1].code"));
+            Assert.Equal(code, World.Do<int>("return Got[1].code"));
             return nm;
         }
 
@@ -107,6 +107,17 @@ namespace ZWorld.Tests
             Connect(World.Server.SocketPort);
             Assert.True(StandIn.RunUntil(() => { World.Server.DropClients(); return Count() >= 2; }));
             Assert.Equal(Protocal.Exception, World.Do<int>("return Got[2].code"));
+        }
+
+        [Fact]
+        public void ConnectingWhereNothingListensReachesLuaAsException()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Connect(port, Protocal.Exception);
+            Assert.False(AppConst.loggedIn);
         }
 
         static byte[] Frame(int m, bool gzip)
