@@ -62,12 +62,12 @@ public class SocketClient {
     /// </summary>
     void ConnectServer(string host, int port) {
         if (client != null) {
-            if (client.Connected) {
-                client.Close();
-            }
+            client.Close();
 
             client = null;
         }
+        isReadHead = false;
+        pack = null;
         AppConst.loggedIn = false;
         try {
             string newServerIp = string.Empty;
@@ -95,6 +95,7 @@ public class SocketClient {
     /// </summary>
     void OnConnect(IAsyncResult asr) {
         try {
+            client.EndConnect(asr);
             outStream = client.GetStream();
 
             ReceiveData();
@@ -203,7 +204,7 @@ public class SocketClient {
 
         //先split第一条没缓存的包，然后再解析，解析未缓存的包，如果有，则给出carch
         //packagelen
-        while ((ms.Length - ms.Position) >= 5) {
+        while ((ms.Length - ms.Position) >= (isReadHead ? packageLen : 5)) {
             if (!isReadHead) {
                 isCompress = reader.ReadBoolean();
                 packageLen = reader.ReadInt32();
@@ -240,7 +241,7 @@ public class SocketClient {
             int msg = paras["m"].AsInt32();
 
             string noBackID = (msg - 1).ToString();
-            if (unBackMsg.ContainsKey(noBackID)) {
+            lock (unBackMsg) {
                 unBackMsg.Remove(noBackID);
             }
 
@@ -313,8 +314,8 @@ public class SocketClient {
         if (client != null) {
             if (client.Connected) {
                 client.GetStream().Close();
-                client.Close();
             }
+            client.Close();
 
             client = null;
         }
@@ -354,7 +355,9 @@ public class SocketClient {
         }
         //判断协议
         if (m_context["c"] != "10229") {
-            unBackMsg[m_context["c"].ToString()] = jsonStr;
+            lock (unBackMsg) {
+                unBackMsg[m_context["c"].ToString()] = jsonStr;
+            }
         }
 
         MessagePackObject str_mpo = new MessagePackObject(m_context);

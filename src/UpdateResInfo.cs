@@ -16,7 +16,8 @@ public class UpdateResInfo
     }
 
     /// <summary>
-    /// Blank lines are skipped, and each remaining line becomes one entry keyed by its first field.
+    /// Blank lines are skipped, and each remaining line becomes one entry keyed by its first field;
+    /// a repeated name keeps its last line.
     /// </summary>
     public static Dictionary<string, UpdateResInfo> GetAllResInfoDict(string filePath)
     {
@@ -38,7 +39,7 @@ public class UpdateResInfo
                 Debug.Log("UpdateResInfo has save key：" + info.name);
             }
 
-            fileDicts.Add(info.name, info);
+            fileDicts[info.name] = info;
         }
         return fileDicts;
     }

@@ -115,6 +115,7 @@ namespace LuaFramework
                 // A failed read is dropped but still counted, so progress can still reach 100%.
                 if (!string.IsNullOrEmpty(info.www.error))
                 {
+                    info.www.Dispose();
                     running_extracts.Remove(info);
                     i--;
                     extractCount++;
@@ -131,6 +132,7 @@ namespace LuaFramework
                     if (File.Exists(info.outfile))
                         File.Delete(info.outfile);
                     SaveFile(info);
+                    info.www.Dispose();
 
                     i--;
                     extractCount++;

@@ -504,8 +504,9 @@ namespace LuaFramework {
             }
             else if (socketType == 1011 || socketType == 4)
             {
-                // Relies on cdnHosts having already been allocated by SetCdn. The following
+                // cdnHosts is allocated here when SetCdn did not (meta-data "web" set). The following
                 // ReGetCdnHost moves to the next host and counts one error.
+                cdnHosts = cdnHosts ?? new string[3];
                 cdnHosts[0] = "http://cdn1.zworld.example";
                 cdnHosts[1] = "http://cdn2.zworld.example";
                 cdnHosts[2] = "http://cdn3.zworld.example";

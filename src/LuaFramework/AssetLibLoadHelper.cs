@@ -227,7 +227,14 @@ namespace LuaFramework
             try
             {
                 FileStream fs = File.Create(fileInfo.fileName);
-                fs.Write(fileInfo.data, 0, fileInfo.data.Length);
+                try
+                {
+                    fs.Write(fileInfo.data, 0, fileInfo.data.Length);
+                }
+                finally
+                {
+                    fs.Close();
+                }
                 if (fs != null)
                 {
                     fs.Close();

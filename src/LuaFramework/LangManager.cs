@@ -16,10 +16,10 @@ namespace LuaFramework
             for (int i = 0; i < contents.Length; i++)
             {
                 string content = contents[i];
-                if (!string.IsNullOrEmpty(content))
+                if (!string.IsNullOrEmpty(content) && content.IndexOf('|') >= 0)
                 {
                     string[] kv = content.Split('|');
-                    // A line without '|' makes kv[1] throw. Text after a second '|' is dropped.
+                    // A line without '|' is skipped. Text after a second '|' is dropped.
                     langDict[kv[0]] = kv[1];
                 }
             }

@@ -286,7 +286,7 @@ namespace LuaFramework {
 			string stateUrl = AppConst.HttpAddress+"/api/v1/server/status/?cc="+cc+"&lang="+language;
 
 			Debug.Log(stateUrl);
-			WWW www = new WWW(stateUrl);
+			using WWW www = new WWW(stateUrl);
 			yield return www;
 			if(getServerStateSuccess)yield break;
 			if (string.IsNullOrEmpty(www.error)) {
@@ -415,7 +415,7 @@ namespace LuaFramework {
 			string url = AppConst.WebUrl+"package/base_loading_lang.txt";
 			string listUrl = url + "?v=" + serverVersion;
 			Util.LogOnScreen(" 加载语言包_"+listUrl);
-			UnityWebRequest www = UnityWebRequest.Get(listUrl);
+			using UnityWebRequest www = UnityWebRequest.Get(listUrl);
 	        yield return www.Send();
 			if(getLangTxtSuccess)yield break;
 			if(!string.IsNullOrEmpty(www.error)) {
@@ -470,7 +470,7 @@ namespace LuaFramework {
 			Util.LogOnScreen("加载version");
 			string url = AppConst.WebUrl+"package/version.txt";
 			string listUrl = url + "?v=" + serverVersion;
-			UnityWebRequest www = UnityWebRequest.Get(listUrl);
+			using UnityWebRequest www = UnityWebRequest.Get(listUrl);
 	        yield return www.Send();
 			if (getAppVerSuccess)yield break;
 			if(!string.IsNullOrEmpty(www.error)) {
@@ -671,7 +671,7 @@ namespace LuaFramework {
 				if(AppConst.LuaOK){
 					Util.CallMethod("Game", "QuitGame");
 				}else{
-				    if (AppConst.version == AppConst.betaVer) {
+				    if (Application.version == AppConst.betaVer) {
 						Application.Quit();
 					}
 				}

@@ -423,8 +423,7 @@ namespace LuaFramework
 			popupBtn2.onClick.AddListener (() => {
 				Application.Quit ();
 			});
-			APK_UPDATE += "_" + Application.version + "_" + AppConst.appVer;
-			popupText.text = APK_UPDATE;
+			popupText.text = APK_UPDATE + "_" + Application.version + "_" + AppConst.appVer;
 		}
 
 		IEnumerator DownLoadAndQuit ()

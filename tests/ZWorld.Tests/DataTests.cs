@@ -42,14 +42,15 @@ namespace ZWorld.Tests
             LangManager.Init(new[] { "hello|Hello|extra", "", "bye|Bye" });
             Assert.Equal("Hello", LangManager.getLang("hello"));
             Assert.Equal(string.Empty, LangManager.getLang("nothing"));
-            Assert.Throws<IndexOutOfRangeException>(() => LangManager.Init(new[] { "broken" }));
+            LangManager.Init(new[] { "broken", "bye|Later" });
+            Assert.Equal("Later", LangManager.getLang("bye"));
 
             string file = Path.Combine(Path.GetTempPath(), "zworld-files-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllLines(file, new[] { "a.unity3d|m1|10", "", "short|m2", "lua/Main.lua|m3|20|more" });
+            File.WriteAllLines(file, new[] { "a.unity3d|m1|10", "", "short|m2", "lua/Main.lua|m3|20|more", "a.unity3d|m4|30" });
             Dictionary<string, UpdateResInfo> list = UpdateResInfo.GetAllResInfoDict(file);
             Assert.Equal(new[] { "a.unity3d", "lua/Main.lua" }, list.Keys);
             UpdateResInfo.SavePath(file, list);
-            Assert.Equal(new[] { "a.unity3d|m1|10", "lua/Main.lua|m3|20" }, File.ReadAllLines(file));
+            Assert.Equal(new[] { "a.unity3d|m4|30", "lua/Main.lua|m3|20" }, File.ReadAllLines(file));
             File.Delete(file);
         }
 

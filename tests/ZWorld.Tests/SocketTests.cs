@@ -74,14 +74,14 @@ namespace ZWorld.Tests
             }
         }
 
-        /// <summary>Several frames in one read, a frame split inside its header, and a gzip body.</summary>
+        /// <summary>Several frames in one read, a frame split inside its header, a gzip body, a body shorter than a header, and a reconnect after a partial frame.</summary>
         [Fact]
         public void FramesAreCutFromTheStreamWhateverTheReads()
         {
             using (var raw = new TcpListener(IPAddress.Loopback, 0))
             {
                 raw.Start();
-                Connect(((IPEndPoint)raw.LocalEndpoint).Port);
+                NetworkManager nm = Connect(((IPEndPoint)raw.LocalEndpoint).Port);
                 NetworkStream s = raw.AcceptTcpClient().GetStream();
                 var first = new MemoryStream();
                 first.Write(Frame(11, false));
@@ -98,6 +98,21 @@ namespace ZWorld.Tests
 
                 Assert.Equal("11 12 13", World.Do<string>("return Got[2].code .. ' ' .. Got[3].code .. ' ' .. Got[4].code"));
                 Assert.Equal("{\"m\":12,\"text\":\"" + new string('z', 40) + "\"}", Json(3));
+
+                byte[] tiny = { 0, 0, 0, 0, 4, 0x81, 0xA1, (byte)'m', 14 };
+                s.Write(tiny, 0, 6);
+                System.Threading.Thread.Sleep(100);
+                s.Write(tiny, 6, 3);
+                Assert.True(StandIn.RunUntil(() => Count() >= 5));
+                Assert.Equal("{\"m\":14}", Json(5));
+
+                s.Write(third, 0, 8);
+                System.Threading.Thread.Sleep(100);
+                nm.SendConnect();
+                s = raw.AcceptTcpClient().GetStream();
+                Assert.True(StandIn.RunUntil(() => World.Do<bool>("for i = 6, #Got do if Got[i].code == 101 then return true end end return false")));
+                s.Write(Frame(15, false));
+                Assert.True(StandIn.RunUntil(() => World.Do<int>("return Got[#Got].code") == 15));
             }
         }
 

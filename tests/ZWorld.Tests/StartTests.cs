@@ -63,6 +63,18 @@ namespace ZWorld.Tests
             Assert.Equal(File.ReadAllText(list), File.ReadAllText(Util.DataPath + "files.txt"));
         }
 
+        /// <summary>A beta build of type 4 takes the beta CDN hosts even when meta-data "web" kept SetCdn from making any.</summary>
+        [Fact]
+        public void BetaTypeFourWithoutRotatedHosts()
+        {
+            World.Fresh();
+            AppConst.socketType = 4;
+            AppConst.cdnHosts = null;
+            AppConst.cdnIdx = AppConst.cdnHostErrorCount = 0;
+            AppConst.SetBeta();
+            Assert.Equal("http://cdn2.zworld.example/assets/GPBeta/", AppConst.WebUrl);
+        }
+
         static string Md5(string text)
         {
             using (var md5 = System.Security.Cryptography.MD5.Create())
