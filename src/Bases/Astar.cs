@@ -48,11 +48,11 @@ namespace Bases
                 path_list.Add(poss);
                 pos.x += _cos;
                 pos.y += _sin;
-                if (Geometry.getDistance(pos, end_pos) <= _stopDistance)
+                if (Geometry.getDistance(pos, end_pos) <= _stopDistance || Geometry.getDistance(pos, end_pos) > Geometry.getDistance(poss, end_pos))
                 {
                     // The default mode snaps the last point to end_pos exactly, and the while test
                     // then ends the loop. A custom stopDistance keeps the stepped point instead
-                    // and breaks.
+                    // and breaks, also when a step passed end_pos without entering the radius.
                     if (stopDistance == 0)
                     {
                         path_list.Add(end_pos);
@@ -173,7 +173,7 @@ namespace Bases
         {
             // Rows advance along degress, row_dis apart. For a positive degress, each row's
             // columns run along 180 - degress; for example, 60 gives rows along 60 and columns
-            // along 120.
+            // along 120. Otherwise they run along -(180 + degress): -60 gives -120.
             float cow_radian = Geometry.getRadianByDegress(degress);
             int boot_turn = 0;
             if (degress > 0)
@@ -182,7 +182,7 @@ namespace Bases
             }
             else
             {
-                boot_turn = -boot_turn;
+                boot_turn = -(180 + degress);
             }
             float row_distance_offset_x = Mathf.Cos(cow_radian) * row_dis;
             float row_distance_offset_y = Mathf.Sin(cow_radian) * row_dis;
@@ -209,12 +209,12 @@ namespace Bases
 
             float distance = (cow - 1) * cow_dis;
             float cow_radian = Geometry.getRadianByDegress(degress);
-            float row_distance_offset_x = Mathf.Cos(cow_radian) * cow_dis / 2;
-            float row_distance_offset_y = Mathf.Sin(cow_radian) * cow_dis / 2;
+            float row_distance_offset_x = Mathf.Cos(cow_radian) * distance / 2;
+            float row_distance_offset_y = Mathf.Sin(cow_radian) * distance / 2;
 
-            // pos1 and pos2 are cow_dis apart in total, centred on vect, and all cow points are
-            // spread evenly between them. Example: cow 3, cow_dis 10, angle 0 and vect (0,0) give
-            // (-5,0), (0,0), (5,0).
+            // pos1 and pos2 are (cow - 1) × cow_dis apart, centred on vect, and all cow points are
+            // spread evenly between them, cow_dis apart. Example: cow 3, cow_dis 10, angle 0 and
+            // vect (0,0) give (-10,0), (0,0), (10,0).
             Vector2 pos1 = new Vector2(vect.x - row_distance_offset_x, vect.y - row_distance_offset_y);
             Vector2 pos2 = new Vector2(vect.x + row_distance_offset_x, vect.y + row_distance_offset_y);
 

@@ -253,7 +253,7 @@ namespace LuaFramework
             // and later loads do not replace it.
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs.Length == 0) return;
+                if (objs == null || objs.Length == 0) return;
                 if (!characterCache.ContainsKey(name))
                     characterCache.Add(name, objs[0] as GameObject);
 
@@ -366,7 +366,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs.Length == 0) return;
+                if (objs == null || objs.Length == 0) return;
 
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
@@ -398,7 +398,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs.Length == 0) return;
+                if (objs == null || objs.Length == 0) return;
 
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
@@ -507,7 +507,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(abName, assetName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs.Length == 0) return;
+                if (objs == null || objs.Length == 0) return;
                 GameObject prefab = objs[0] as GameObject;
                 if (prefab == null)
                     return;
@@ -591,14 +591,15 @@ namespace LuaFramework
             Ease easeType = (Ease)Enum.Parse(typeof(Ease), ease + string.Empty, true);
             
 
-            // The object is destroyed when the rise finishes, before Lua's completion callback
-            // runs.
+            // The object and its material copy are destroyed when the rise finishes, before Lua's
+            // completion callback runs.
             v2.onComplete = () =>
             {
                 if (go != null)
                 {
                     UnityEngine.Object.Destroy(go);
                 }
+                UnityEngine.Object.Destroy(mt);
                 if (completeFunc != null)
                 {
                     completeFunc.Call(luaTable);
@@ -673,7 +674,7 @@ namespace LuaFramework
                 }
 
             }
-            Util.ClearChild(ForwardParent.parent, "ForwardCamera");
+            Util.ClearChild(ForwardParent != null ? ForwardParent.parent : null, "ForwardCamera");
             Util.ClearChild(BattleParent, "BattleCamera");
 
 

@@ -153,7 +153,7 @@ namespace LuaFramework
                 {
                     // If the load fails, the image is left unchanged and luafunc is neither called
                     // nor disposed.
-                    if (objs.Length == 0) return;
+                    if (objs == null || objs.Length == 0) return;
                     do_bundleInfo = ResManager.GetLoadedAssetBundle(realName);
                     sp = do_bundleInfo.m_AssetBundle.LoadAsset<Sprite>(assetName);
                     if (sp != null)
@@ -532,10 +532,15 @@ namespace LuaFramework
                         else
                         {
                             // A dependency that is already loaded, or already being loaded by
-                            // another request, is not fetched again here.
+                            // another request, is not fetched again here; the other request is
+                            // awaited.
                             if (!m_LoadRequests.ContainsKey(depName))
                             {
                                 yield return StartCoroutine(OnLoadAssetBundle(depName, type));
+                            }
+                            while (m_LoadRequests.ContainsKey(depName))
+                            {
+                                yield return null;
                             }
                         }
                     }
@@ -553,6 +558,7 @@ namespace LuaFramework
             if (!string.IsNullOrEmpty(request.error))
             {
                 Debug.Log("gamelog   加载错误 ............." + url + "_" + request.error);
+                request.Dispose();
                 yield break;
             }
 
@@ -633,6 +639,8 @@ namespace LuaFramework
         public void UnloadAssetBundle(string abName, bool isThorough = false)
         {
             abName = GetRealAssetPath(abName);
+            if (abName == null)
+                return;
             UnloadAssetBundleInternal(abName, isThorough);
             UnloadDependencies(abName, isThorough);
         }

@@ -23,8 +23,8 @@ namespace LuaFramework {
         }
 
         public static void Update() {
-            for(int i=0;i<actions.Count;i++) {
-                actions[i]();
+            foreach(Action action in actions.ToArray()) {
+                action();
             }
         }
     }

@@ -27,6 +27,7 @@ namespace ZWorld.Tests
 
             Battle.CreateFrontMap("1", World.Lua.GetFunction("Cb"));
             Battle.CreateCenterMap("1", World.Lua.GetFunction("Cb"));
+            Battle.CreateFrontMap("9", World.Lua.GetFunction("Cb"));
             Assert.True(StandIn.RunUntil(() => World.Do<int>("return #Seen") == 3));
             Assert.Same(scene.Forward.transform, scene.Forward.transform.Find("front1").parent);
             Assert.NotNull(World.Mgr<PanelManager>().MapLayer.Find("center1"));

@@ -17,6 +17,9 @@ namespace ZWorld.Tests
             Assert.Empty(Astar.findPath(Vector2.zero, new Vector2(3, 0)));
             List<Vector2> stop = Astar.findPath(Vector2.zero, new Vector2(20, 0), 7);
             Assert.Equal(new[] { 0f, 5, 10, 15 }, stop.ConvertAll(p => p.x));
+            var past = System.Threading.Tasks.Task.Run(() => Astar.findPath(Vector2.zero, new Vector2(22, 0), 1));
+            Assert.True(past.Wait(2000), "a step over the stop radius never ends the path");
+            Assert.Equal(new[] { 0f, 5, 10, 15, 20, 25 }, past.Result.ConvertAll(p => p.x));
         }
 
         [Fact]
@@ -40,12 +43,18 @@ namespace ZWorld.Tests
         public void TroopMatrixRowsAndColumns()
         {
             List<Vector2> row = Astar.GetRowMatrixVectors(Vector2.zero, 3, 10, 0);
-            Assert.Equal(new[] { -5f, 0, 5 }, row.ConvertAll(p => p.x));
+            Assert.Equal(new[] { -10f, 0, 10 }, row.ConvertAll(p => p.x));
             Assert.Equal(new Vector2(7, 7), Assert.Single(Astar.GetRowMatrixVectors(new Vector2(7, 7), 1, 10, 0)));
             List<Vector2> matrix = Astar.GetVectorTroopMatrix(Vector2.zero, 2, 2, 10, 10, 60);
             Assert.Equal(4, matrix.Count);
             Assert.Equal(5f, (matrix[2].x + matrix[3].x) / 2, 3);
             Assert.Equal(8.660f, (matrix[2].y + matrix[3].y) / 2, 3);
+            List<Vector2> mirrored = Astar.GetVectorTroopMatrix(Vector2.zero, 2, 2, 10, 10, -60);
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(matrix[i].x, mirrored[i].x, 3);
+                Assert.Equal(-matrix[i].y, mirrored[i].y, 3);
+            }
         }
 
         [Fact]

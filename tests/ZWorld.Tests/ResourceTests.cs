@@ -42,6 +42,8 @@ namespace ZWorld.Tests
             Res.LoadSourceForImage(img, "center1", "center1");
             Assert.True(StandIn.RunUntil(() => img.sprite != null));
             Assert.True(img.enabled);
+            Res.LoadSourceForImage(img, "no_such_bundle", "x");
+            Assert.Equal("center1", img.sprite.name);
         }
 
         /// <summary>Each request counts once on the bundle and its loaded dependencies; the last release queues them with a deadline.</summary>
