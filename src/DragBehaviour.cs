@@ -142,6 +142,7 @@ public class DragBehaviour : MonoBehaviour, IPointerDownHandler, IDragHandler, I
         // The root's Camera is used for the screen-point test against each item's rect.
         Camera cc = Parent.GetComponent<Camera>();
 
+        bool accepted = false;
         for (int i = 0; i < ss.Length; i++)
         {
             if (ss[i].gameObject != clonePrefab && ss[i].gameObject != this.gameObject)
@@ -160,16 +161,18 @@ public class DragBehaviour : MonoBehaviour, IPointerDownHandler, IDragHandler, I
                     {
                         // The target receives its own table first, then the dragged item's table.
                         luat2.Call<LuaTable, LuaTable>("AcceptDrag",luat2, luat);
+                        accepted = true;
                     }
 
 
                 }
-                else
-                {
-                    luat.Call<LuaTable>("EndDrag",luat);
-                }
 
             }
+        }
+        // EndDrag runs once, when no item under the pointer accepted the drop.
+        if (!accepted)
+        {
+            luat.Call<LuaTable>("EndDrag",luat);
         }
 
     }

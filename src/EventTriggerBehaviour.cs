@@ -52,16 +52,16 @@ public class EventTriggerBehaviour : MonoBehaviour
         TriggerHandlers.Add(eventID, func);
     }
     /// <summary>
-    /// Only PointerClick is throttled. Clicks within AppConst.clickInterval of the last accepted
-    /// click are dropped without moving the window. For example, with 0.5s, clicks at 10.0, 10.3
-    /// and 10.6 give 10.0 and 10.6.
+    /// Only PointerClick is throttled, and not while paused (timeScale 0). Clicks within
+    /// AppConst.clickInterval of the last accepted click are dropped without moving the window.
+    /// For example, with 0.5s, clicks at 10.0, 10.3 and 10.6 give 10.0 and 10.6.
     /// </summary>
     void OnTrigger(LuaFunction luaf, BaseEventData eventData, EventTriggerType eventID)
     {
         if (eventID == EventTriggerType.PointerClick)
         {
             Debug.Log("lastTriggerTime:" + lastTriggerTime);
-            if (Time.time - lastTriggerTime < AppConst.clickInterval)
+            if (Time.time - lastTriggerTime < AppConst.clickInterval && Time.timeScale > 0)
             {
                 return;
             }
@@ -89,7 +89,10 @@ public class EventTriggerBehaviour : MonoBehaviour
             EventTrigger.Entry entry = func.eventEntry;
             LuaFunction luaf = func.luaf;
             entry.callback.RemoveAllListeners();
-            luaf.Dispose();
+            if (luaf != null)
+            {
+                luaf.Dispose();
+            }
         }
     }
     protected void OnDestroy()

@@ -51,7 +51,7 @@ namespace LuaFramework
 					clone = null;
 				}
 				this.clone = new GameObject ();
-				clone.transform.SetParent (target.parent);
+				clone.transform.SetParent (target.parent, false);
 				this._target = clone.AddComponent<RectTransform> ();
 				this._target.anchorMin = target.anchorMin;
 				this._target.anchorMax = target.anchorMax;
@@ -68,8 +68,8 @@ namespace LuaFramework
 
 		private void _SetTarget (Vector3 tarMin, Vector3 tarMax, Vector3 tarCenter, Vector3 tarSize)
 		{
-			// Unchanged bounds skip the mesh rebuild.
-			if (tarMin == _targetMin && tarMax == _targetMax)
+			// Unchanged bounds and size skip the mesh rebuild.
+			if (tarMin == _targetMin && tarMax == _targetMax && tarSize == _tarSize)
 				return;
 
 			_targetMin = tarMin;

@@ -177,8 +177,9 @@ namespace LuaFramework {
         }
 
         public void SetButtonSound(UnityEngine.UI.Button button, string sound) {
-            // The name gets the "common/" prefix here, so callers pass only the name of the clip.
-            buttonSounds[button] = "common/" + sound;
+            // The name gets the "common/" prefix here, so callers pass only the name of the clip;
+            // an empty name is kept empty, so the button stays silent.
+            buttonSounds[button] = string.IsNullOrEmpty(sound) ? sound : "common/" + sound;
         }
 
         public void RemoveButtonSound(UnityEngine.UI.Button button) {
@@ -232,13 +233,13 @@ namespace LuaFramework {
         }
 
         /// <summary>
-        /// Unlike ClickListener, this loops over the live list, so a callback that changes the list
-        /// for the same control will change the loop as it runs.
+        /// As in ClickListener, the loop runs over a copy, so a callback that changes the list for
+        /// the same control does not change the loop as it runs.
         /// </summary>
         private void ValueChangeListener(object value, UIBehaviour ui) {
             if(Behaviours.ContainsKey(ui)) {
-                List<LuaTableAndFunction> list = Behaviours[ui];
-                for(int i = 0; i < list.Count; i++) {
+                LuaTableAndFunction[] list = Behaviours[ui].ToArray();
+                for(int i = 0; i < list.Length; i++) {
                     var obj = list[i];
                     var luaFunc = obj.luaf;
                     var luatable = obj.table;
@@ -401,12 +402,11 @@ namespace LuaFramework {
         }
 
         private void OnTrigger(EventTrigger trigger, LuaFunction luaf, EventTriggerType eventID, BaseEventData eventData) {
-            // Only PointerDown is throttled, through a timer separate from the button clicks.
-            // Unlike button clicks, there is no timeScale check, so if Time.time stops moving
-            // while paused, presses within the interval of the last accepted one are dropped. The
-            // starting value of -100 lets the first press through.
+            // Only PointerDown is throttled, through a timer separate from the button clicks. As
+            // for button clicks, the throttle is skipped while paused (timeScale 0), since
+            // Time.time stops moving then. The starting value of -100 lets the first press through.
             if(eventID == EventTriggerType.PointerDown) {
-                if(Time.time - lastTriggerTime < AppConst.clickInterval)
+                if(Time.time - lastTriggerTime < AppConst.clickInterval && Time.timeScale > 0)
                     return;
                 lastTriggerTime = Time.time;
             }
@@ -417,7 +417,7 @@ namespace LuaFramework {
 
         private void OnTriggerEx(EventTrigger trigger, LuaFunction luaf, EventTriggerType eventID, BaseEventData eventData, LuaTable luat) {
             if(eventID == EventTriggerType.PointerDown) {
-                if(Time.time - lastTriggerTime < AppConst.clickInterval)
+                if(Time.time - lastTriggerTime < AppConst.clickInterval && Time.timeScale > 0)
                     return;
                 lastTriggerTime = Time.time;
             }
@@ -449,7 +449,9 @@ namespace LuaFramework {
             entry.callback.RemoveAllListeners();
             // The LuaFunction is disposed right away here, unlike UIBehaviour handlers, which wait
             // for LateUpdate.
-            luaf.Dispose();
+            if(luaf != null) {
+                luaf.Dispose();
+            }
         }
 
         public void RemoveAllListener()

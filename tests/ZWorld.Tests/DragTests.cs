@@ -49,12 +49,14 @@ namespace ZWorld.Tests
             a.OnEndDrag(new PointerEventData(new Vector2(667 + 200, 375 + 100)));
             StandIn.Frame();
             Assert.True(clone == null);
-            Assert.Equal("start:a start:a accept:b<a end:a", World.Do<string>("return table.concat(Calls, ' ')"));
+            a.OnDrag(new PointerEventData(new Vector2(667, 375)));
+            a.OnEndDrag(new PointerEventData(new Vector2(10, 10)));
+            Assert.Equal("start:a start:a accept:b<a start:a end:a", World.Do<string>("return table.concat(Calls, ' ')"));
 
             var closed = Item("d", scene.Forward, "UI", Vector3.zero, "C");
             closed.isOpen = 0;
             closed.OnDrag(new PointerEventData(Vector2.zero));
-            Assert.Equal(4, World.Do<int>("return #Calls"));
+            Assert.Equal(5, World.Do<int>("return #Calls"));
 
             GameObject battleItems = new GameObject("fight");
             battleItems.transform.SetParent(World.Mgr<BattleManager>().ForwardParent);

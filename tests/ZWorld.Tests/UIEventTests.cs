@@ -99,14 +99,24 @@ namespace ZWorld.Tests
             trigger.OnPointerUp(new PointerEventData());
             trigger.OnPointerUp(new PointerEventData());
             Assert.Equal("table-click table-click table-click trigger2x trigger3 trigger3", Log());
+            Time.timeScale = 0;
+            trigger.OnPointerDown(new PointerEventData());
+            trigger.OnPointerDown(new PointerEventData());
+            Time.timeScale = 1;
+            Assert.Equal(8, Calls());
 
             var behaviour = new GameObject("handler").AddComponent<EventTriggerBehaviour>();
             behaviour.AddEventTriggerHandler(EventTriggerType.PointerClick, F("Click"));
             EventTrigger own = behaviour.GetComponent<EventTrigger>();
             own.OnPointerClick(new PointerEventData());
             own.OnPointerClick(new PointerEventData());
-            Assert.Equal(7, Calls());
-            Assert.Equal("table-click", World.Do<string>("return Calls[7]"));
+            Assert.Equal(9, Calls());
+            Assert.Equal("table-click", World.Do<string>("return Calls[9]"));
+            Time.timeScale = 0;
+            own.OnPointerClick(new PointerEventData());
+            own.OnPointerClick(new PointerEventData());
+            Time.timeScale = 1;
+            Assert.Equal(11, Calls());
         }
 
         /// <summary>A function registered twice is called once, survives the deferred disposal, and the last removal unhooks the component.</summary>

@@ -79,6 +79,15 @@ namespace ZWorld.Tests
             Assert.False(filter.IsRaycastLocationValid(new Vector2(667 + 200, 375 + 100), cam));
             Assert.True(filter.IsRaycastLocationValid(new Vector2(667, 375), cam));
 
+            var stretched = new GameObject("stretched").AddComponent<RectTransform>();
+            stretched.transform.SetParent(target.transform);
+            stretched.anchorMin = Vector2.zero;
+            stretched.anchorMax = Vector2.one;
+            stretched.sizeDelta = new Vector2(-20, -20);
+            mask.SetTarget(stretched, false);
+            mask.SetTarget(stretched, false);
+            Assert.Equal(new Vector2(100, 40), highlight.rectTransform.sizeDelta);
+
             mask.SetTarget(target, true);
             Transform clone = root.transform.GetChild(root.transform.childCount - 1);
             Assert.Equal(target.sizeDelta, ((RectTransform)clone).sizeDelta);
