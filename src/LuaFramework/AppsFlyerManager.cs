@@ -67,6 +67,8 @@ namespace LuaFramework{
 			UnityEngine.AndroidJavaObject currentActivity = jc.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
             string[] parameters = new string[0];
 			string id = currentActivity.Call<string> ("GetAdvertisingId",parameters);
+			currentActivity.Dispose();
+			jc.Dispose();
 			Util.LogOnScreen (id);
 		}
 		void MessageFromAndroid(string result) {

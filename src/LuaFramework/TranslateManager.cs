@@ -29,6 +29,8 @@ namespace LuaFramework {
             AndroidJavaClass AJC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = AJC.GetStatic<AndroidJavaObject>("currentActivity");
             string result = jo.Call<string>("googleTranslate", sourceText, sourceLan, targetLan, key.ToString());
+            jo.Dispose();
+            AJC.Dispose();
             Util.LogOnScreen(result);
         }
 
@@ -50,16 +52,19 @@ namespace LuaFramework {
         /// <summary>
         /// Only sourceText is URL-escaped. target, source, key and cid are appended as given. The
         /// result is read from data.translations[0].translatedText. On a network error the message
-        /// is logged and luaFun is never called.
+        /// is logged and luaFun is never called; it is disposed then, or once it has been called.
         /// </summary>
         IEnumerator Request(string sourceText, LuaFunction luaFun, string sourceLan, string targetLan, string key, string client_id) { 
             string googleapis = "https://translation.googleapis.com/language/translate/v2?";
             string url = googleapis + "q=" + WWW.EscapeURL(sourceText ?? string.Empty) + "&target=" + targetLan + "&source=" + sourceLan + "&key=" + key;
             url += "&cid=" + client_id;
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
             yield return www;
             if (!string.IsNullOrEmpty(www.error)) {
                 Util.LogOnScreen("ERROR:" + www.error);
+                if(luaFun != null) {
+                    luaFun.Dispose();
+                }
                 yield break;
             }
             MyJson.IJsonNode jsonNode = MyJson.Parse(www.text);
@@ -68,6 +73,7 @@ namespace LuaFramework {
             string result = list[0].asDict()["translatedText"].AsString();
             if(luaFun != null) {
                 luaFun.Call<string>(result); 
+                luaFun.Dispose();
             }
         }
 
