@@ -61,13 +61,7 @@ public class SocketClient {
     /// 连接服务器
     /// </summary>
     void ConnectServer(string host, int port) {
-        if (client != null) {
-            client.Close();
-
-            client = null;
-        }
-        isReadHead = false;
-        pack = null;
+        Close();
         AppConst.loggedIn = false;
         try {
             string newServerIp = string.Empty;

@@ -233,13 +233,12 @@ namespace LuaFramework
                 }
                 finally
                 {
-                    fs.Close();
-                }
-                if (fs != null)
-                {
-                    fs.Close();
-                    fs.Dispose();
-                    fs = null;
+                    if (fs != null)
+                    {
+                        fs.Close();
+                        fs.Dispose();
+                        fs = null;
+                    }
                 }
 
                 return true;

@@ -253,7 +253,7 @@ namespace LuaFramework
             // and later loads do not replace it.
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs == null || objs.Length == 0) return;
+                if (objs.Length == 0) return;
                 if (!characterCache.ContainsKey(name))
                     characterCache.Add(name, objs[0] as GameObject);
 
@@ -366,7 +366,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs == null || objs.Length == 0) return;
+                if (objs.Length == 0) return;
 
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
@@ -398,7 +398,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs == null || objs.Length == 0) return;
+                if (objs.Length == 0) return;
 
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
@@ -507,7 +507,7 @@ namespace LuaFramework
             }
             ResManager.LoadPrefab(abName, assetName, delegate (UnityEngine.Object[] objs)
             {
-                if (objs == null || objs.Length == 0) return;
+                if (objs.Length == 0) return;
                 GameObject prefab = objs[0] as GameObject;
                 if (prefab == null)
                     return;

@@ -153,7 +153,7 @@ namespace LuaFramework
                 {
                     // If the load fails, the image is left unchanged and luafunc is neither called
                     // nor disposed.
-                    if (objs == null || objs.Length == 0) return;
+                    if (objs.Length == 0) return;
                     do_bundleInfo = ResManager.GetLoadedAssetBundle(realName);
                     sp = do_bundleInfo.m_AssetBundle.LoadAsset<Sprite>(assetName);
                     if (sp != null)
@@ -248,8 +248,8 @@ namespace LuaFramework
             {
                 if (action != null)
                 {
-                    // C# callbacks receive null here, not an empty array.
-                    action(null);
+                    // C# callbacks receive an empty array here, as for a load without assets.
+                    action(new UnityEngine.Object[0]);
                 }
                 if (func != null)
                 {
