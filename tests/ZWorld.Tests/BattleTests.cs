@@ -7,7 +7,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 6: battle visuals through BattleManager as StartUp creates it.</summary>
+    /// <summary>Battle visuals through BattleManager as StartUp creates it.</summary>
     public class BattleTests
     {
         static BattleManager Battle { get { return World.Mgr<BattleManager>(); } }

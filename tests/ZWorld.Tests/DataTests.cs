@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 18: the big-endian reader, byte order, language table, resource lists and settings.</summary>
+    /// <summary>The big-endian reader, byte order, language table, resource lists and settings.</summary>
     public class DataTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 11: drag and drop between items, reported to Lua.</summary>
+    /// <summary>Drag and drop between items, reported to Lua.</summary>
     public class DragTests
     {
         static DragBehaviour Item(string name, GameObject parent, string layer, Vector3 pos, string table)

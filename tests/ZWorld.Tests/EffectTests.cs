@@ -5,7 +5,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 7: battle and UI effects through EffectManager.</summary>
+    /// <summary>Battle and UI effects through EffectManager.</summary>
     public class EffectTests
     {
         static EffectManager Effects { get { return World.Mgr<EffectManager>(); } }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 17: paths, parabolas, troop matrices and line maths, against the comments' worked examples.</summary>
+    /// <summary>Paths, parabolas, troop matrices and line maths, against the comments' worked examples.</summary>
     public class GeometryTests
     {
         [Fact]

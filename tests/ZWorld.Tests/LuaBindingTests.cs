@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 15: SDKManager, UIHelper and EventObject reached from a Lua script.</summary>
+    /// <summary>SDKManager, UIHelper and EventObject reached from a Lua script.</summary>
     public class LuaBindingTests
     {
         [Fact]

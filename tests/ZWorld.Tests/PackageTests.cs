@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 3: the full package on a first start with open_gameload 1.</summary>
+    /// <summary>The full package on a first start with open_gameload 1.</summary>
     public class PackageTests
     {
         [Fact]

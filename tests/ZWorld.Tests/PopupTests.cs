@@ -7,7 +7,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 2: the blocking popups of the start.</summary>
+    /// <summary>The blocking popups of the start.</summary>
     public class PopupTests
     {
         static Scene Run(System.Func<Scene, bool> until)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 5: asset bundles through ResourceManager as StartUp creates it.</summary>
+    /// <summary>Asset bundles through ResourceManager as StartUp creates it.</summary>
     public class ResourceTests
     {
         static ResourceManager Res { get { return World.Mgr<ResourceManager>(); } }

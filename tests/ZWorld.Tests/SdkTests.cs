@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 16: store, sign-in, analytics and channel bridges on the SDK stand-ins.</summary>
+    /// <summary>Store, sign-in, analytics and channel bridges on the SDK stand-ins.</summary>
     public class SdkTests
     {
         const string Activity = "com.unity3d.player.UnityPlayer.currentActivity.";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 13: singleton objects.</summary>
+    /// <summary>Singleton objects.</summary>
     public class SingletonTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 4: the socket session, the framing rules and a dropped connection.</summary>
+    /// <summary>The socket session, the framing rules and a dropped connection.</summary>
     public class SocketTests
     {
         static NetworkManager Connect(int port, int code = Protocal.Connect)

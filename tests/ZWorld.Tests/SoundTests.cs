@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 8: background music, effect and skill sounds, and the toggle's click sound.</summary>
+    /// <summary>Background music, effect and skill sounds, and the toggle's click sound.</summary>
     public class SoundTests
     {
         static SoundManager Sound { get { return World.Mgr<SoundManager>(); } }

@@ -6,7 +6,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 1: the whole start as the host runs it, and the update rules.</summary>
+    /// <summary>The whole start as the host runs it, and the update rules.</summary>
     public class StartTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using ZWorld.Example;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 19: the test screen on a scene object.</summary>
+    /// <summary>The test screen on a scene object.</summary>
     public class TestUITests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 14: translation to a Lua callback, and the Android translate callback.</summary>
+    /// <summary>Translation to a Lua callback, and the Android translate callback.</summary>
     public class TranslateTests
     {
         [Fact]

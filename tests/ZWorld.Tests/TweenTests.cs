@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 9: TweenManager's tweens for Lua, and the callback rules.</summary>
+    /// <summary>TweenManager's tweens for Lua, and the callback rules.</summary>
     public class TweenTests
     {
         static LuaInterface.LuaFunction F(string name) { return World.Lua.GetFunction(name); }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 10: UI events to Lua through UIEventManager, LuaBehaviour and EventTriggerBehaviour.</summary>
+    /// <summary>UI events to Lua through UIEventManager, LuaBehaviour and EventTriggerBehaviour.</summary>
     public class UIEventTests
     {
         static UIEventManager Events { get { return World.Mgr<UIEventManager>(); } }

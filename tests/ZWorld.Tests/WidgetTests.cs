@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ZWorld.Tests
 {
-    /// <summary>Job 12: the UI widgets as the engine calls them.</summary>
+    /// <summary>The UI widgets as the engine calls them.</summary>
     public class WidgetTests
     {
         static Camera Cam()
