@@ -230,12 +230,12 @@ namespace LuaFramework
                 loadList = new List<CharacaterLoadInfo>();
             }
 
-            string abName = name;
+            string assetName = name;
             // The bundle file name is the lowercased name plus the suffix, while the original name
             // is kept as the asset name.
-            string assetName = name.ToLower() + ".unity3d";
+            string abName = name.ToLower() + ".unity3d";
 
-            CharacaterLoadInfo info = new CharacaterLoadInfo(assetName, abName, func, luat);
+            CharacaterLoadInfo info = new CharacaterLoadInfo(abName, assetName, func, luat);
             loadList.Add(info);
 
             if (startLoadTime > 0)
@@ -247,11 +247,11 @@ namespace LuaFramework
 
         public void LoadCharacter(string name, LuaFunction func = null)
         {
-            string abName = name;
-            string assetName = name.ToLower() + ".unity3d";
+            string assetName = name;
+            string abName = name.ToLower() + ".unity3d";
             // Fills characterCache for CreateCharacter; the first loaded prefab for a name wins
             // and later loads do not replace it.
-            ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
+            ResManager.LoadPrefab(abName, assetName, delegate (UnityEngine.Object[] objs)
             {
                 if (objs.Length == 0) return;
                 if (!characterCache.ContainsKey(name))
@@ -266,8 +266,6 @@ namespace LuaFramework
 
         public void StartLoadCharacter(CharacaterLoadInfo info)
         {
-            // The bundle and asset arguments are passed in the opposite order to LoadCharacter's
-            // LoadPrefab call.
             ResManager.LoadPrefab(info.abName, info.assetName, delegate (UnityEngine.Object[] objs)
             {
                 // Releases the queue before inspecting the result, so a failed or empty load still
@@ -346,25 +344,21 @@ namespace LuaFramework
             {
                 Object.Destroy(character);
             }
-            
-            string abName = name;
-            string assetName = name.ToLower() + ".unity3d";
-
         }
         #endregion
 
         #region FrontMap
         public void CreateFrontMap(string map_id, LuaFunction func = null)
         {
-            string abName = "front" + map_id;
-            string assetName = abName.ToLower() + ".unity3d";
+            string assetName = "front" + map_id;
+            string abName = assetName.ToLower() + ".unity3d";
             // Skips loading when BattleParent already has a child with this component's name; the
-            // map's own bundle name is not what is searched.
+            // map's own asset name is not what is searched.
             if (BattleParent.Find(name) != null)
             {
                 return;
             }
-            ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
+            ResManager.LoadPrefab(abName, assetName, delegate (UnityEngine.Object[] objs)
             {
                 if (objs.Length == 0) return;
 
@@ -372,7 +366,7 @@ namespace LuaFramework
                 if (tmp == null)
                     return;
                 GameObject go = Object.Instantiate(tmp) as GameObject;
-                go.name = abName;
+                go.name = assetName;
                 go.layer = LayerMask.NameToLayer("UI");
                 go.transform.SetParent(this.BattleManager.ForwardParent);
                 go.transform.localScale = Vector3.one;
@@ -390,13 +384,13 @@ namespace LuaFramework
         #region CenterMap
         public void CreateCenterMap(string map_id, LuaFunction func = null)
         {
-            string abName = "center" + map_id;
-            string assetName = abName.ToLower() + ".unity3d";
+            string assetName = "center" + map_id;
+            string abName = assetName.ToLower() + ".unity3d";
             if (BattleParent.Find(name) != null)
             {
                 return;
             }
-            ResManager.LoadPrefab(assetName, abName, delegate (UnityEngine.Object[] objs)
+            ResManager.LoadPrefab(abName, assetName, delegate (UnityEngine.Object[] objs)
             {
                 if (objs.Length == 0) return;
 
@@ -404,7 +398,7 @@ namespace LuaFramework
                 if (tmp == null)
                     return;
                 GameObject go = Object.Instantiate(tmp) as GameObject;
-                go.name = abName;
+                go.name = assetName;
                 go.layer = LayerMask.NameToLayer("UI");
                 go.transform.SetParent(this.PanelManager.MapLayer);
                 go.transform.localScale = Vector3.one;

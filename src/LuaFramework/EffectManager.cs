@@ -189,11 +189,10 @@ namespace LuaFramework
                 Object.Destroy(effect);
             }
             
-            string abName = name;
-            string assetName = name.ToLower() + ".unity3d";
+            string abName = name.ToLower() + ".unity3d";
             // Unloads the lowercased bundle by name with false, so instances already created keep
             // their loaded assets.
-            ResManager.UnloadAssetBundle(assetName, false);
+            ResManager.UnloadAssetBundle(abName, false);
         }
     }
 }
