@@ -26,7 +26,7 @@ public class CustomButtonArea : UnityEngine.UI.Image
     bool ContainsPoint(Vector2[] polyPoints, Vector2 p)
     {
         var j = polyPoints.Length - 1;
-        var communion = false;
+        var inside = false;
         var inside_index = 0;
 
         for (int i = 0, e = polyPoints.Length; i < e; j = i++)
@@ -40,9 +40,9 @@ public class CustomButtonArea : UnityEngine.UI.Image
             }
         }
 
-        communion = (inside_index & 1) == 1;
+        inside = (inside_index & 1) == 1;
         
-        print(name + "......................................................................" + communion);
-        return communion;
+        print(name + "......................................................................" + inside);
+        return inside;
     }
 }

@@ -7,7 +7,7 @@ public class Onestore
 {
     private static AndroidJavaClass unityClass;
     private static AndroidJavaObject m_currentActivity;
-    private static string UNTIFY_CLASS = "com.unity3d.player.UnityPlayer";
+    private static string UNITY_CLASS = "com.unity3d.player.UnityPlayer";
 
     /// <summary>
     /// Caches the UnityPlayer class so later calls reuse one handle.
@@ -16,7 +16,7 @@ public class Onestore
     {
         if (unityClass == null)
         {
-            unityClass = new AndroidJavaClass(UNTIFY_CLASS);
+            unityClass = new AndroidJavaClass(UNITY_CLASS);
         }
         return unityClass;
 

@@ -16,7 +16,7 @@ public class PlayGames
 
     private static LuaFunction loginCallBack = null;
 
-    public static void PlayeGamesInit(LuaFunction luaFun) {
+    public static void PlayGamesInit(LuaFunction luaFun) {
         try
         {
             config = new PlayGamesClientConfiguration.Builder().RequestServerAuthCode(false).RequestEmail().RequestIdToken().Build();
@@ -37,12 +37,12 @@ public class PlayGames
         }
     }
 
-    public static void PlayeGamesSignOut() {
+    public static void PlayGamesSignOut() {
         PlayGamesPlatform.Instance.SignOut();//登出
         getIdTokenSuccess = false;
     }
 
-    public static void PlayeGamesSignIn(LuaFunction luaFun) {
+    public static void PlayGamesSignIn(LuaFunction luaFun) {
         loginCallBack = luaFun;
         // false requests interactive, not silent, sign-in.
         PlayGamesPlatform.Instance.Authenticate(SignInCallback, false);

@@ -215,7 +215,7 @@ public class SocketClient {
 
             if (isCompress) {
                 //解压数据
-                pack = decompress4(pack);
+                pack = Decompress(pack);
             }
 
             isReadHead = false;
@@ -279,7 +279,7 @@ public class SocketClient {
         }
     }
 
-    private byte[] decompress4(byte[] input) {
+    private byte[] Decompress(byte[] input) {
         MemoryStream memory = new MemoryStream();
         
         GZipInputStream gzip = new GZipInputStream(new MemoryStream(input));

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class TestUI : Manager
 {
     private ResourceManager resMgr;
-    private BattleManager batteMgr;
+    private BattleManager battleMgr;
 
     private Transform forward_parent;
 
@@ -30,7 +30,7 @@ public class TestUI : Manager
     void Start()
     {
         resMgr = gameObject.GetComponent<ResourceManager>();
-        batteMgr = gameObject.GetComponent<BattleManager>();
+        battleMgr = gameObject.GetComponent<BattleManager>();
 
         resMgr.Initialize("StreamingAssets", () =>
         {

@@ -10,7 +10,7 @@ namespace LuaFramework {
         public int m_ReferencedCount;
         public bool m_forever;
         public float unLoadTime;
-        public float surivalTime;
+        public float survivalTime;
 
         public AssetBundleInfo(AssetBundle assetBundle, string abName) {
             m_AssetBundle = assetBundle;

@@ -184,14 +184,14 @@ namespace LuaFramework
                     MyJson.IJsonNode datanode = langObj.Get(message);
                     if (datanode != null)
                     {
-                        MyJson.IJsonNode nodee = datanode.Get(lang);
-                        if (nodee == null)
+                        MyJson.IJsonNode textNode = datanode.Get(lang);
+                        if (textNode == null)
                         {
-                            nodee = datanode.Get("en");
+                            textNode = datanode.Get("en");
                         }
-                        if (nodee != null)
+                        if (textNode != null)
                         {
-                            return nodee.AsString();
+                            return textNode.AsString();
                         }
                     }
                 }

@@ -15,7 +15,7 @@ using Facebook.Unity;
 namespace LuaFramework {
     public class Main : MonoBehaviour {
 		private string gameId = "YOUR_GAME_ID";
-		private bool spashEnd;
+		private bool splashEnd;
 		private bool isBegin;
 		private int getServerVerCount = 0;
 		private bool getServerStateSuccess = false;
@@ -25,7 +25,7 @@ namespace LuaFramework {
 		private bool getAppVerSuccess = false;
 		private string[] httpAddrs;
 		private string loadingLang;
-		private Image SpashImage;
+		private Image SplashImage;
 		private UnityWebRequest request;
 		private const string BuglyAppIDForiOS = "YOUR_BUGLY_IOS_APP_ID";
 		private const string BuglyAppIDForAndroid = "YOUR_BUGLY_ANDROID_APP_ID";
@@ -72,7 +72,7 @@ namespace LuaFramework {
 			#region 初始化错误收集sdk
 			InitBuglySDK();
 			#endregion
-			spashEnd=true;
+			splashEnd=true;
 			if(AppConst.socketType==10 && Application.platform== RuntimePlatform.Android){
 				InitUCSdk();
 			}else{
@@ -180,7 +180,7 @@ namespace LuaFramework {
 
 		#region 开始更新资源
 		public void Begin() {
-			if(!isBegin && StartLoading.Instance!=null && spashEnd){
+			if(!isBegin && StartLoading.Instance!=null && splashEnd){
 				#region 没有网络停止操作
 				if (StartLoading.Instance.NoNetwork()) {
 					return;

@@ -39,7 +39,7 @@ namespace LuaFramework
         public List<AssetBundleInfo> WaitForUnLoads = new List<AssetBundleInfo>();
         private int count = 0;
         //保存永久不释放的ab名
-        private List<string> forerverList = new List<string>();
+        private List<string> foreverList = new List<string>();
         public AssetBundleManifest m_AssetBundleManifest = null;
         private Dictionary<string, string> realPaths;
         private float updateTime;
@@ -80,8 +80,8 @@ namespace LuaFramework
             Debug.Log("isRemoteCdnOpen");
             // A null result becomes an empty string, which int.Parse rejects with a
             // FormatException. Any non-integer text is rejected the same way.
-            object[] outputt = Util.CallMethod("GlobalData", "GetValue", "remoteCdnOpen");
-            remoteCdnOpen = int.Parse(outputt[0] + "");
+            object[] output = Util.CallMethod("GlobalData", "GetValue", "remoteCdnOpen");
+            remoteCdnOpen = int.Parse(output[0] + "");
             Debug.Log("isRemoteCdnOpen:" + remoteCdnOpen);
         }
         #region 加载预设资源
@@ -574,7 +574,7 @@ namespace LuaFramework
                 if (assetObj != null)
                 {
                     AssetBundleInfo bundle = new AssetBundleInfo(assetObj, abName);
-                    if (forerverList.Contains(abName))
+                    if (foreverList.Contains(abName))
                     {
                         bundle.m_forever = true;
                     }
@@ -692,9 +692,9 @@ namespace LuaFramework
                 if (WaitForUnLoads.Contains(bundle) == false)
                 {
                     float time = AppConst.GC_TIME;
-                    if (bundle.surivalTime > 0) { time = bundle.surivalTime; }
+                    if (bundle.survivalTime > 0) { time = bundle.survivalTime; }
                     // The survival time is scaled by Time.timeScale. For example, Time.time 50,
-                    // surivalTime 20 and timeScale 0.5 give unLoadTime 60. With timeScale 0 the
+                    // survivalTime 20 and timeScale 0.5 give unLoadTime 60. With timeScale 0 the
                     // deadline is now.
                     bundle.unLoadTime = Time.time + time * Time.timeScale;     //需处理暂停游戏时的计算
                     WaitForUnLoads.Add(bundle);
@@ -765,13 +765,13 @@ namespace LuaFramework
             bundle = null;
         }
 
-        public void SetAbSurvivalTime(string abName, float surivalTime)
+        public void SetAbSurvivalTime(string abName, float survivalTime)
         {
             abName = GetRealAssetPath(abName);
             AssetBundleInfo bundle = ResManager.GetLoadedAssetBundle(abName);
             if (bundle != null)
             {
-                bundle.surivalTime = surivalTime;
+                bundle.survivalTime = survivalTime;
             }
         }
 
@@ -779,9 +779,9 @@ namespace LuaFramework
         public void SetAbForever(string abName)
         {
             abName = GetRealAssetPath(abName);
-            if (!forerverList.Contains(abName))
+            if (!foreverList.Contains(abName))
             {
-                forerverList.Add(abName);
+                foreverList.Add(abName);
             }
             AssetBundleInfo bundle = ResManager.GetLoadedAssetBundle(abName);
             if (bundle != null)

@@ -78,12 +78,12 @@ namespace LuaFramework {
             // The Lua callback is handed on only on phones. Elsewhere it is never invoked, so Lua
             // must not wait on it.
             if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) return;
-            PlayGames.PlayeGamesInit(luaFun);
+            PlayGames.PlayGamesInit(luaFun);
         }
 
         public static void SignInPlayGames(LuaFunction luaFun) {
             if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) return;
-            PlayGames.PlayeGamesSignIn(luaFun);
+            PlayGames.PlayGamesSignIn(luaFun);
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace LuaFramework {
         /// Sign-out and the login check have no platform gate and run everywhere.
         /// </summary>
         public static void GoogleSignOut() {
-            PlayGames.PlayeGamesSignOut();
+            PlayGames.PlayGamesSignOut();
         }
 
         public static bool GoogleIsLoggedIn() {

@@ -48,16 +48,16 @@ namespace LuaFramework {
 
         /// <summary>
         /// Needs the bundle "music/music_&lt;abName&gt;.unity3d" to be loaded already, or nothing
-        /// is cached. For example, aduioName "ui/click" with abName "ui" loads
+        /// is cached. For example, audioName "ui/click" with abName "ui" loads
         /// "Assets/AssetLibary/Music/music_ui/click.mp3".
         /// </summary>
-        public void LoadAudioClip(string aduioName, string abName) {
-            AssetBundleInfo bundlePath = ResManager.GetLoadedAssetBundle("music/music_" + abName + ".unity3d");
-            if (bundlePath == null) return;
-            string librayName = aduioName.Replace(abName + "/", string.Empty);
-            string path = "Assets/AssetLibary/Music/music_" + abName + "/" + librayName + ".mp3";
-            AudioClip audio = (AudioClip)bundlePath.m_AssetBundle.LoadAsset(path, typeof(AudioClip));
-            Add(aduioName, audio);
+        public void LoadAudioClip(string audioName, string abName) {
+            AssetBundleInfo bundle = ResManager.GetLoadedAssetBundle("music/music_" + abName + ".unity3d");
+            if (bundle == null) return;
+            string clipName = audioName.Replace(abName + "/", string.Empty);
+            string path = "Assets/AssetLibary/Music/music_" + abName + "/" + clipName + ".mp3";
+            AudioClip audio = (AudioClip)bundle.m_AssetBundle.LoadAsset(path, typeof(AudioClip));
+            Add(audioName, audio);
         }
 
 
@@ -65,13 +65,13 @@ namespace LuaFramework {
         /// Loads the bundle named after the clip, then the clip of the same name inside it.
         /// loadBack runs only if the bundle is found, so otherwise the music change is dropped.
         /// </summary>
-        void LoadBackgroundClip(string aduioName, System.Action loadBack) {
-            ResManager.LoadPrefab("music_" + aduioName, string.Empty, delegate (UnityEngine.Object[] objs) {
-                AssetBundleInfo bundlePath = ResManager.GetLoadedAssetBundle("music/music_" + aduioName + ".unity3d");
-                if (bundlePath == null) return;
-                string path = "Assets/AssetLibary/Music/music_" + aduioName + "/" + aduioName + ".mp3";
-                AudioClip audio = (AudioClip)bundlePath.m_AssetBundle.LoadAsset(path, typeof(AudioClip));
-                Add(aduioName, audio);
+        void LoadBackgroundClip(string audioName, System.Action loadBack) {
+            ResManager.LoadPrefab("music_" + audioName, string.Empty, delegate (UnityEngine.Object[] objs) {
+                AssetBundleInfo bundle = ResManager.GetLoadedAssetBundle("music/music_" + audioName + ".unity3d");
+                if (bundle == null) return;
+                string path = "Assets/AssetLibary/Music/music_" + audioName + "/" + audioName + ".mp3";
+                AudioClip audio = (AudioClip)bundle.m_AssetBundle.LoadAsset(path, typeof(AudioClip));
+                Add(audioName, audio);
                 loadBack();
             });
         }
@@ -105,9 +105,9 @@ namespace LuaFramework {
                         if (sounds.ContainsKey(curBgAudioName)) {
                             sounds.Remove(curBgAudioName);
                         }
-                        string baName = "music_" + curBgAudioName + ".unity3d";
-                        ResManager.SetAbSurvivalTime(baName, 15);
-                        ResManager.UnloadAssetBundle(baName, false);
+                        string abName = "music_" + curBgAudioName + ".unity3d";
+                        ResManager.SetAbSurvivalTime(abName, 15);
+                        ResManager.UnloadAssetBundle(abName, false);
                     }
                     curBgAudioName = audioName;
                     back_audio.clip = clip;

@@ -126,8 +126,8 @@ namespace LuaFramework {
         /// Passing true completes every tween on this transform at once. Targets jump to their end
         /// values and onComplete runs, so its completion functions are still called and disposed.
         /// </summary>
-        public static void DoKill(Transform rectTransForm) {
-            rectTransForm.DOKill(true);
+        public static void DoKill(Transform rectTransform) {
+            rectTransform.DOKill(true);
         }
 
         /// <summary>

@@ -443,9 +443,9 @@ namespace LuaFramework {
             }
         }
 
-        private void RemoveTriggerListener(TriggerFunction tiggerFun) {
-            EventTrigger.Entry entry = tiggerFun.eventEntry;
-            LuaFunction luaf = tiggerFun.luaf;
+        private void RemoveTriggerListener(TriggerFunction triggerFun) {
+            EventTrigger.Entry entry = triggerFun.eventEntry;
+            LuaFunction luaf = triggerFun.luaf;
             entry.callback.RemoveAllListeners();
             // The LuaFunction is disposed right away here, unlike UIBehaviour handlers, which wait
             // for LateUpdate.

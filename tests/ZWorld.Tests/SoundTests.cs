@@ -33,7 +33,7 @@ namespace ZWorld.Tests
             Assert.Equal(0f, Sound.back_audio.volume, 2);
             World.Wait(2.1f);
             Assert.Equal(1f, Sound.back_audio.volume, 3);
-            Assert.Equal(15f, World.Mgr<ResourceManager>().GetLoadedAssetBundle("music/music_bgm_main.unity3d").surivalTime);
+            Assert.Equal(15f, World.Mgr<ResourceManager>().GetLoadedAssetBundle("music/music_bgm_main.unity3d").survivalTime);
         }
 
         [Fact]
