@@ -58,8 +58,8 @@ public class DragBehaviour : MonoBehaviour, IPointerDownHandler, IDragHandler, I
         Vector2 pos = eventData.position;
         float x = pos.x - Screen.width / 2;
         float y = pos.y - Screen.height / 2;
-        x = x * 1334 / Screen.width;
-        y = y * 750 / Screen.height;
+        x = x * AppConst.GAME_WIDTH / Screen.width;
+        y = y * AppConst.GAME_HEIGHT / Screen.height;
 
         x -= 57;
         y += 57;
@@ -94,8 +94,8 @@ public class DragBehaviour : MonoBehaviour, IPointerDownHandler, IDragHandler, I
         // pointer (2000,1000) gives (333,125). Screen.width / 2 is integer division.
         float x = pos.x - Screen.width / 2;
         float y = pos.y - Screen.height / 2;
-        x = x * 1334 / Screen.width;
-        y = y * 750 / Screen.height;
+        x = x * AppConst.GAME_WIDTH / Screen.width;
+        y = y * AppConst.GAME_HEIGHT / Screen.height;
 
         // Moves the clone left by half its width and up by half its height from the pointer.
         x -= rect.sizeDelta.x / 2;

@@ -227,7 +227,6 @@ public class SocketClient {
 
             //解数据包
             IMessagePackSingleObjectSerializer serializer = MessagePackSerializer.Get(typeof(MessagePackObject));
-            MessagePackSerializer<MessagePackObject> messagePackSerializer = SerializationContext.Default.GetSerializer<MessagePackObject>();
             MessagePackObject obj = (MessagePackObject)serializer.Unpack(stream);
             string str = obj.ToString();
 
@@ -356,7 +355,6 @@ public class SocketClient {
 
         MessagePackObject str_mpo = new MessagePackObject(m_context);
         MemoryStream stream = new MemoryStream();
-        IMessagePackSingleObjectSerializer serializer = MessagePackSerializer.Get(typeof(MessagePackObject));
         MessagePackSerializer<MessagePackObject> messagePackSerializer = SerializationContext.Default.GetSerializer<MessagePackObject>();
         messagePackSerializer.Pack(stream, str_mpo);
 

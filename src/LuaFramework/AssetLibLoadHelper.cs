@@ -148,7 +148,7 @@ namespace LuaFramework
 
 	        }
             
-            float progressCurLen = 100 * (float)httpDownLoad.progress;
+            float progressCurLen = 100 * httpDownLoad.progress;
             if (progressCurLen > 100)
             {
 	            progressCurLen = 100;

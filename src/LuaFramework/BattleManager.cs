@@ -327,7 +327,7 @@ namespace LuaFramework
             {
                 return null;
             }
-            GameObject tmp = Object.Instantiate(cache) as GameObject;
+            GameObject tmp = Object.Instantiate(cache);
             tmp.name = name;
             tmp.transform.SetParent(BattleParent.transform);
             // Spawned at local z 100 under the battle camera; Lua is expected to position it
@@ -365,7 +365,7 @@ namespace LuaFramework
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
                     return;
-                GameObject go = Object.Instantiate(tmp) as GameObject;
+                GameObject go = Object.Instantiate(tmp);
                 go.name = assetName;
                 go.layer = LayerMask.NameToLayer("UI");
                 go.transform.SetParent(this.BattleManager.ForwardParent);
@@ -397,7 +397,7 @@ namespace LuaFramework
                 GameObject tmp = objs[0] as GameObject;
                 if (tmp == null)
                     return;
-                GameObject go = Object.Instantiate(tmp) as GameObject;
+                GameObject go = Object.Instantiate(tmp);
                 go.name = assetName;
                 go.layer = LayerMask.NameToLayer("UI");
                 go.transform.SetParent(this.PanelManager.MapLayer);
@@ -449,7 +449,7 @@ namespace LuaFramework
                 // Without a Lua table nothing is spawned at all, not just the callback skipped.
                 if (tmp == null || luaT == null)
                     return;
-                GameObject go = Object.Instantiate(tmp) as GameObject;
+                GameObject go = Object.Instantiate(tmp);
                 go.name = assetName;
                 Text text = go.GetComponent<Text>();
                 text.text = content;
@@ -471,7 +471,7 @@ namespace LuaFramework
         {
             Action<GameObject> OnComplete = delegate(GameObject prefab)
             {
-                GameObject effect = Object.Instantiate(prefab) as GameObject;
+                GameObject effect = Object.Instantiate(prefab);
                 effect.name = assetName;
                 effect.transform.SetParent(ForwardParent);
                 Util.SetChildLayer(effect, "Forward");

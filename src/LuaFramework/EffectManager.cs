@@ -44,7 +44,7 @@ namespace LuaFramework
 
                 for (int i = 0; i < count; i++)
                 {
-                    GameObject effect = Object.Instantiate(tmp) as GameObject;
+                    GameObject effect = Object.Instantiate(tmp);
                     effect.name = assetName;
 
                     AnimtorTimeCtrl at = effect.GetComponent<AnimtorTimeCtrl>();
@@ -93,7 +93,7 @@ namespace LuaFramework
 
                 for (int i = 0; i < count; i++)
                 {
-                    var effect = Object.Instantiate(tmp) as GameObject;
+                    var effect = Object.Instantiate(tmp);
                     effect.name = assetName;
 
                     var at = effect.GetComponentInChildren<UVTextureAnimator>();
@@ -127,7 +127,7 @@ namespace LuaFramework
 
                     // Scales particle start size relative to a 750-unit canvas height, e.g. a
                     // canvas height of 1000 gives 0.75.
-                    float adaptationRate = 750f / Util.CanvasHeight;
+                    float adaptationRate = AppConst.GAME_HEIGHT / Util.CanvasHeight;
                     ResetSize(effect, adaptationRate);
 
                     objsList[i] = effect;

@@ -197,7 +197,7 @@ namespace LuaFramework {
 		private IEnumerator ReadImg(string imgName, Action<Sprite> callback) {
 			string imgUrl = Util.AppContentPath()+"game/"+imgName;
 			if(Application.platform == RuntimePlatform.IPhonePlayer) {
-				Texture2D tex = new Texture2D(1334,750);
+				Texture2D tex = new Texture2D(AppConst.GAME_WIDTH,AppConst.GAME_HEIGHT);
 				byte[] imageBytes = File.ReadAllBytes(imgUrl);
 				tex.LoadImage(imageBytes); 
 				Sprite sprite = Sprite.Create(tex , new Rect(0, 0, tex.width, tex.height),new Vector2(0.5f,0.5f));
@@ -512,7 +512,7 @@ namespace LuaFramework {
 				AppConst.LuaBundleMode = false;
 			}
 			#region 5.17 减少渲染,优化卡顿
-			Application.targetFrameRate = 30;
+			Application.targetFrameRate = AppConst.GameFrameRate;
 			#endregion
 		
 			Util.LogOnScreen("检测版本设置："+appVer+"__"+Application.version+"_"+AppConst.UpdateMode+"_"+AppConst.LuaBundleMode+"_"+resVer);
@@ -593,7 +593,7 @@ namespace LuaFramework {
 			AppsFlyerManager afl = flyerObj.AddComponent<AppsFlyerManager>();
 			flyerObj.name = "AppsFlyerManager";
 			flyerObj.transform.SetParent(gameObject.transform);
-            AppFacade.Instance.AddManager("AppsFlyerManager", (System.Object)afl);
+            AppFacade.Instance.AddManager("AppsFlyerManager", afl);
             #endregion
             
 			GameObject flyerObjCB = new GameObject ();

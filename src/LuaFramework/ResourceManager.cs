@@ -301,8 +301,7 @@ namespace LuaFramework
                 for (int j = 0; j < assetNames.Length; j++)
                 {
                     string assetPath = assetNames[j];
-                    UnityEngine.Object dummy = ab.LoadAsset(assetPath, requests[i].assetType);
-                    result.Add(dummy);
+                    result.Add(ab.LoadAsset(assetPath, requests[i].assetType));
                 }
                 AddReferencedCount(abName);
                 if (requests[i].sharpFunc != null)

@@ -46,7 +46,7 @@ namespace LuaFramework {
                 var obj = new SingletonObj();
                 obj.idle = true;
                 obj.name = singletonName;
-                obj.gameobject = GameObject.Instantiate(prefab) as GameObject;
+                obj.gameobject = GameObject.Instantiate(prefab);
                 obj.gameobject.name = singletonName;
                 obj.gameobject.transform.SetParent(RootTransform, false);
                 M_SingletonPools.Add(singletonName, obj);

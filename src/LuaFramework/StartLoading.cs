@@ -24,8 +24,8 @@ namespace LuaFramework
 		public Image imageLogo;
 		private GameObject loadBg;
 		private GameObject loadBg2;
-		private static float CanvasWidth = 1334;
-		private static float CanvasHeight = 750;
+		private static float CanvasWidth = AppConst.GAME_WIDTH;
+		private static float CanvasHeight = AppConst.GAME_HEIGHT;
 		private string lang;
 		private GameObject LoadGo;
 		private GameObject LoadLight;
@@ -204,7 +204,7 @@ namespace LuaFramework
 			ResizeCovered (systemTips.transform as RectTransform);
 
 			GameObject sliderObj = LoadGo.transform.Find ("Slider").gameObject;
-			LoadLight = (GameObject)sliderObj.transform.Find ("light").gameObject;
+			LoadLight = sliderObj.transform.Find ("light").gameObject;
 			LoadLight.SetActive (false);
 
 			// Percent text stays hidden, but SetLoadTips still updates it.
@@ -246,7 +246,7 @@ namespace LuaFramework
 		public void ResizeAuto (RectTransform rt)
 		{
 			float iw = rt.sizeDelta.x / rt.sizeDelta.y;
-			float cw = (float)Screen.width / (float)Screen.height;
+			float cw = (float)Screen.width / Screen.height;
 			if (iw > cw) {
 				rt.sizeDelta = new Vector2 (CanvasHeight * iw, CanvasHeight);
 			} else {
