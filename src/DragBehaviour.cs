@@ -137,26 +137,26 @@ public class DragBehaviour : MonoBehaviour, IPointerDownHandler, IDragHandler, I
             GameObject.Destroy(clonePrefab);
         }
         //UI界面
-        DragBehaviour[] ss = par.GetComponentsInChildren<DragBehaviour>();
+        DragBehaviour[] items = par.GetComponentsInChildren<DragBehaviour>();
 
         // The root's Camera is used for the screen-point test against each item's rect.
-        Camera cc = Parent.GetComponent<Camera>();
+        Camera cam = Parent.GetComponent<Camera>();
 
         bool accepted = false;
-        for (int i = 0; i < ss.Length; i++)
+        for (int i = 0; i < items.Length; i++)
         {
-            if (ss[i].gameObject != clonePrefab && ss[i].gameObject != this.gameObject)
+            if (items[i].gameObject != clonePrefab && items[i].gameObject != this.gameObject)
             {
                 //鼠标拖拽UI界面可见区域
-                RectTransform rect = (RectTransform)ss[i].gameObject.transform;
+                RectTransform rect = (RectTransform)items[i].gameObject.transform;
                 
 
-                Vector3 v3 = cc.WorldToScreenPoint(rect.position);//屏幕坐标中心
+                Vector3 v3 = cam.WorldToScreenPoint(rect.position);//屏幕坐标中心
                 //鼠标拖拽的地方有碰撞框
-                bool inRange = RectTransformUtility.RectangleContainsScreenPoint(rect, pos, cc);//如果在碰撞框里  那么算在图片上
+                bool inRange = RectTransformUtility.RectangleContainsScreenPoint(rect, pos, cam);//如果在碰撞框里  那么算在图片上
                 if (inRange)
                 {
-                    LuaTable luat2 = ss[i].luat;
+                    LuaTable luat2 = items[i].luat;
                     if (luat2 != null)
                     {
                         // The target receives its own table first, then the dragged item's table.

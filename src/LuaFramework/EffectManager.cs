@@ -171,13 +171,13 @@ namespace LuaFramework
             var pss = go.GetComponentsInChildren<ParticleSystem>();
             for (int i = 0; i < pss.Length; i++)
             {
-                var ss = pss[i].main;
-                ParticleSystem.MinMaxCurve curve = ss.startSize;
+                var main = pss[i].main;
+                ParticleSystem.MinMaxCurve curve = main.startSize;
                 // Multiplies both constant fields, so constant and random-between-two-constants
                 // start sizes are both scaled.
                 curve.constant = curve.constant * t;
                 curve.constantMin = curve.constantMin * t;
-                ss.startSize = curve;
+                main.startSize = curve;
 
             }
         }
