@@ -226,20 +226,8 @@ namespace LuaFramework
             }
             try
             {
-                FileStream fs = File.Create(fileInfo.fileName);
-                try
-                {
-                    fs.Write(fileInfo.data, 0, fileInfo.data.Length);
-                }
-                finally
-                {
-                    if (fs != null)
-                    {
-                        fs.Close();
-                        fs.Dispose();
-                        fs = null;
-                    }
-                }
+                using FileStream fs = File.Create(fileInfo.fileName);
+                fs.Write(fileInfo.data, 0, fileInfo.data.Length);
 
                 return true;
             }
