@@ -48,7 +48,8 @@ namespace Bases
                 path_list.Add(poss);
                 pos.x += _cos;
                 pos.y += _sin;
-                if (Geometry.getDistance(pos, end_pos) <= _stopDistance || Geometry.getDistance(pos, end_pos) > Geometry.getDistance(poss, end_pos))
+                float distance = Geometry.getDistance(pos, end_pos);
+                if (distance <= _stopDistance || distance > Geometry.getDistance(poss, end_pos))
                 {
                     // The default mode snaps the last point to end_pos exactly, and the while test
                     // then ends the loop. A custom stopDistance keeps the stepped point instead
